@@ -1,0 +1,13 @@
+namespace IntegrationUtil.Conf
+{
+    /// <summary>
+    /// Status values used for pump stations, with UNKNOWN when none can be given.
+    /// </summary>
+    public enum PumpStatusType { ON, OFF, FAULT, STANDBY, UNKNOWN };
+    public enum PressureUnitType { psi, bar };
+    public enum FlowUnitType { gpm, m3ph, lps };
+    /// <summary>
+    /// Standard sensor ranges in bar; UserDefined takes a range set elsewhere.
+    /// </summary>
+    public enum PressureSensorType { ZeroTo6bar, ZeroTo10bar, ZeroTo16bar, ZeroTo25bar, UserDefined };
+}

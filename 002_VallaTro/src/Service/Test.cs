@@ -1,0 +1,40 @@
+using System;
+using IntegrationUtil.Logic;
+
+namespace VallaTro.Service
+{
+    class Test
+    {
+        static void Main(string[] args)
+        {
+            Logic l = new Logic(ApplicationMode.Service);
+            // Only a failing ReInit reaches the outer catch; Stop still runs in finally.
+            try
+            {
+                l.ReInit();
+                while (true)
+                {
+                    // A failing tick is printed and the loop keeps going.
+                    try
+                    {
+                        l.TenSecondEvent();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Write(" " + ex.Message);
+                    }
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+                return;
+            }
+            finally
+            {
+                l.Stop();
+            }
+        }
+    }
+}
