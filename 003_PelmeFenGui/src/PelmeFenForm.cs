@@ -618,7 +618,7 @@ namespace PelmeFen.Gui
             Cfg cfg = Cfg.Valnetra();
             if (cfg.IsPumpingStationDemoModeEnabled != cbStationDemoModeEnabled.Checked)
             {
-                cfg.Set(Cfg.GeneralCfg.isPumpingStationDemoModeEnabled, cbStationDemoModeEnabled.Checked.ToString());
+                cfg.Set(Cfg.GeneralCfg.IsPumpingStationDemoModeEnabled, cbStationDemoModeEnabled.Checked.ToString());
                 SaveSettingsToFile();
             }
         }
@@ -900,22 +900,22 @@ namespace PelmeFen.Gui
             {
                 this.cbAutoStartService.Checked = cfg.IsAutoStartAfterRebootEnabled;
 
-                int baudRate = int.Parse(cfg.Get(Cfg.ComPortCfg.baudRate, CfgDefaults.BaudRate.ToString()));
+                int baudRate = int.Parse(cfg.Get(Cfg.ComPortCfg.BaudRate, CfgDefaults.BaudRate.ToString()));
                 cbbBaudRate.SelectedItem = baudRate;
 
-                int parity = int.Parse(cfg.Get(Cfg.ComPortCfg.parity, CfgDefaults.Parity.ToString()));
+                int parity = int.Parse(cfg.Get(Cfg.ComPortCfg.Parity, CfgDefaults.Parity.ToString()));
                 cbbParity.SelectedValue = parity;
 
                 // A saved port that is no longer present is added to the list, so the saved
                 // selection is kept rather than silently replaced.
-                string comPort = cfg.Get(Cfg.ComPortCfg.comPort, cbbComPort.SelectedValue?.ToString() ?? "");
+                string comPort = cfg.Get(Cfg.ComPortCfg.PortName, cbbComPort.SelectedValue?.ToString() ?? "");
                 if ( cbbComPort.FindString(comPort) < 0)
                 {
                     ((DataTable)cbbComPort.DataSource).Rows.Add(new object[] { comPort, comPort });
                 }
                 cbbComPort.SelectedValue = comPort;
 
-                int stopBits = int.Parse(cfg.Get(Cfg.ComPortCfg.stopBits, CfgDefaults.StopBits.ToString()));
+                int stopBits = int.Parse(cfg.Get(Cfg.ComPortCfg.StopBits, CfgDefaults.StopBits.ToString()));
                 cbbStopBits.SelectedValue = stopBits;
 
                 bool isModbusTcpEnabled = cfg.IsModbusTcpEnabled();
@@ -923,13 +923,13 @@ namespace PelmeFen.Gui
                 // modbusTcp section
                 rbModbusTcp.Checked = isModbusTcpEnabled;
                 rbModbusRtu.Checked = !isModbusTcpEnabled;
-                txtIPAddrForTesting.Value = cfg.Get(Cfg.GeneralCfg.checkModbusTcpAddr, CfgDefaults.CheckModbusTcpAddr);
+                txtIPAddrForTesting.Value = cfg.Get(Cfg.GeneralCfg.CheckModbusTcpAddr, CfgDefaults.CheckModbusTcpAddr);
 
                 listBoxStations.Items.Clear();
 
                 foreach (PumpStationID id in cfg.GetStationIds())
                 {
-                    PumpingStation ps = new PumpingStation(id, ConfigurationMode.AsGridded);
+                    PumpingStation ps = new PumpingStation(id, ConfigurationMode.Valnetra);
                     ps.LoadFromConfig();
                     listBoxStations.Items.Add(ps);
                 }
@@ -948,13 +948,13 @@ namespace PelmeFen.Gui
                     rbWebApi.Checked = true;
                 }
 
-                string baseUrl = cfg.Get(Cfg.GeneralCfg.webApiBaseUrl, CfgDefaults.WebApiBaseUrl);
+                string baseUrl = cfg.Get(Cfg.GeneralCfg.WebApiBaseUrl, CfgDefaults.WebApiBaseUrl);
                 tbWebApiBaseUrl.Text = baseUrl;
 
-                string secret = SecureString.Decrypt(cfg.Get(Cfg.GeneralCfg.webApiAuthKeyEncrypted, CfgDefaults.WebApiAuthKeyEncrypted));
+                string secret = SecureString.Decrypt(cfg.Get(Cfg.GeneralCfg.WebApiAuthKeyEncrypted, CfgDefaults.WebApiAuthKeyEncrypted));
                 tbWebApiSecret.Text = secret;
 
-                tbDateTimeFormat.Text = cfg.Get(Cfg.GeneralCfg.dateTimeFormat, CfgDefaults.DateTimeFormat);
+                tbDateTimeFormat.Text = cfg.Get(Cfg.GeneralCfg.DateTimeFormat, CfgDefaults.DateTimeFormat);
 
                 this.cbAllowApiToStopStation.Checked = cfg.StationStopControlledByWebApi;
 
@@ -1014,21 +1014,21 @@ namespace PelmeFen.Gui
         private void ApplyAllSettings()
         {
             Cfg cfg = Cfg.Valnetra();
-            cfg.Set(Cfg.GeneralCfg.isAutoStartAfterRebootEnabled, cbAutoStartService.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.IsAutoStartAfterRebootEnabled, cbAutoStartService.Checked.ToString());
 
-            cfg.Set(Cfg.ComPortCfg.baudRate, cbbBaudRate.SelectedItem.ToString());
-            cfg.Set(Cfg.ComPortCfg.parity, cbbParity.SelectedValue.ToString());
+            cfg.Set(Cfg.ComPortCfg.BaudRate, cbbBaudRate.SelectedItem.ToString());
+            cfg.Set(Cfg.ComPortCfg.Parity, cbbParity.SelectedValue.ToString());
 
             // Workaround for reported bug: Nothing to save if all com ports are disconnected
             if (this.cbbComPort.Items.Count > 0)
             {
-                cfg.Set(Cfg.ComPortCfg.comPort, cbbComPort.SelectedValue.ToString());
+                cfg.Set(Cfg.ComPortCfg.PortName, cbbComPort.SelectedValue.ToString());
             }
-            cfg.Set(Cfg.ComPortCfg.stopBits, cbbStopBits.SelectedValue.ToString());
+            cfg.Set(Cfg.ComPortCfg.StopBits, cbbStopBits.SelectedValue.ToString());
 
             // ModbusTcp section
-            cfg.Set(Cfg.GeneralCfg.useModbusTcp, rbModbusTcp.Checked.ToString());
-            cfg.Set(Cfg.GeneralCfg.checkModbusTcpAddr, txtIPAddrForTesting.Value);
+            cfg.Set(Cfg.GeneralCfg.UseModbusTcp, rbModbusTcp.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.CheckModbusTcpAddr, txtIPAddrForTesting.Value);
 
             // AddOrApplyStation throws if the form holds invalid data. That aborts the whole
             // apply, and the settings after this point are not written.
@@ -1051,18 +1051,18 @@ namespace PelmeFen.Gui
 
             // The comma-joined ID list is written after the station sections, so it always names
             // exactly the stations whose sections were saved.
-            cfg.Set(Cfg.GeneralCfg.pumpingStationId, idList);
+            cfg.Set(Cfg.GeneralCfg.PumpingStationId, idList);
 
             bool useWebApiSimulator = rbWebApiSimulated.Checked || rbWebApiSimulated.Checked; 
-            cfg.Set(Cfg.GeneralCfg.isWebApiDemoModeEnabled, useWebApiSimulator.ToString());
-            cfg.Set(Cfg.GeneralCfg.webApiBaseUrl, tbWebApiBaseUrl.Text);
-            cfg.Set(Cfg.GeneralCfg.webApiAuthKeyEncrypted, SecureString.Encrypt(tbWebApiSecret.Text));
-            cfg.Set(Cfg.GeneralCfg.dateTimeFormat, tbDateTimeFormat.Text);
+            cfg.Set(Cfg.GeneralCfg.IsWebApiDemoModeEnabled, useWebApiSimulator.ToString());
+            cfg.Set(Cfg.GeneralCfg.WebApiBaseUrl, tbWebApiBaseUrl.Text);
+            cfg.Set(Cfg.GeneralCfg.WebApiAuthKeyEncrypted, SecureString.Encrypt(tbWebApiSecret.Text));
+            cfg.Set(Cfg.GeneralCfg.DateTimeFormat, tbDateTimeFormat.Text);
 
-            cfg.Set(Cfg.GeneralCfg.isApiAllowedToStopStation, this.cbAllowApiToStopStation.Checked.ToString());
-            cfg.Set(Cfg.GeneralCfg.includeWarningsAsFault, this.cbIncludeWarningsInFaultMessage.Checked.ToString());
-            cfg.Set(Cfg.GeneralCfg.isPumpingStationDemoModeEnabled, cbStationDemoModeEnabled.Checked.ToString());
-            cfg.Set(Cfg.GeneralCfg.isWebApiSimulatorEnabled, rbWebApiSimulated.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.IsApiAllowedToStopStation, this.cbAllowApiToStopStation.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.IncludeWarningsAsFault, this.cbIncludeWarningsInFaultMessage.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.IsPumpingStationDemoModeEnabled, cbStationDemoModeEnabled.Checked.ToString());
+            cfg.Set(Cfg.GeneralCfg.IsWebApiSimulatorEnabled, rbWebApiSimulated.Checked.ToString());
         }
 
         /// <summary>
@@ -1144,7 +1144,7 @@ namespace PelmeFen.Gui
                     // This assumes all pumps share one capacity, as AddOrApplyStation writes them.
                     // A station whose pumps differ is shown with the average.
                     double pumpCapacity = ps.TotalCapacityInGpm / numberOfPumps;
-                    numPumpCapacity.Value = (int)(0.5 + UnitConversionUtility.ConvertFlow(pumpCapacity, FlowUnitType.GpmUS, this.SelectedFlowUnit()));
+                    numPumpCapacity.Value = (int)(0.5 + UnitConversionUtility.ConvertFlow(pumpCapacity, FlowUnitType.gpm, this.SelectedFlowUnit()));
                 }
                 else
                 {
@@ -1180,10 +1180,10 @@ namespace PelmeFen.Gui
 
             ushort modbusTcpPortNo = ushort.Parse(numPortNumber.Value.ToString());
 
-            double capacity = UnitConversionUtility.ConvertFlow(int.Parse(numPumpCapacity.Value.ToString()), this.SelectedFlowUnit(), FlowUnitType.GpmUS);
+            double capacity = UnitConversionUtility.ConvertFlow(int.Parse(numPumpCapacity.Value.ToString()), this.SelectedFlowUnit(), FlowUnitType.gpm);
 
-            int firstPumpIndex = PumpingStation.GetFirstPumpIndex(ConfigurationMode.AsGridded);
-            int lastPumpIndex = PumpingStation.GetLastPumpIndex(ConfigurationMode.AsGridded);
+            int firstPumpIndex = PumpingStation.GetFirstPumpIndex(ConfigurationMode.Valnetra);
+            int lastPumpIndex = PumpingStation.GetLastPumpIndex(ConfigurationMode.Valnetra);
 
             // The array is sized to the last gridded pump index plus one. Slots below the first
             // pump index stay zero, and then the first pumpCnt slots get the per-pump capacity.
@@ -1231,7 +1231,7 @@ namespace PelmeFen.Gui
             else
             {
                 // Add new row
-                PumpingStation ps = new PumpingStation(id, ConfigurationMode.AsGridded);
+                PumpingStation ps = new PumpingStation(id, ConfigurationMode.Valnetra);
                 ps.Name = name;
                 ps.ModbusUnitId = modbus;
                 ps.PressureSensor = pressureSensor;
@@ -1268,17 +1268,17 @@ namespace PelmeFen.Gui
         /// </summary>
         private FlowUnitType SelectedFlowUnit()
         {
-            if (cbbFlowUnit.SelectedIndex == (int)FlowUnitType.m3PerHour)
+            if (cbbFlowUnit.SelectedIndex == (int)FlowUnitType.m3ph)
             {
-                return FlowUnitType.m3PerHour;
+                return FlowUnitType.m3ph;
             }
 
-            if (cbbFlowUnit.SelectedIndex == (int)FlowUnitType.l_PerSec)
+            if (cbbFlowUnit.SelectedIndex == (int)FlowUnitType.lps)
             {
-                return FlowUnitType.l_PerSec;
+                return FlowUnitType.lps;
             }
 
-            return FlowUnitType.GpmUS;
+            return FlowUnitType.gpm;
         }
 
         private string SelectedFlowUnitAsText()
@@ -1640,7 +1640,7 @@ namespace PelmeFen.Gui
                     // the tool.
                     cfg.ForceShutdownByTool(selectedPS.Id);
                     cfg.SaveSettings();
-                    PumpingData pd = new PumpingData(selectedPS.Id, ConfigurationMode.AsGridded);
+                    PumpingData pd = new PumpingData(selectedPS.Id, ConfigurationMode.Valnetra);
                     pd.ForcePumpingStationStop();
                     MultiPumpController.UpdatePumpStation(transceiver, pd);
 
@@ -1714,7 +1714,7 @@ namespace PelmeFen.Gui
 
                     cfg.ReleaseShutdownByTool(selectedPS.Id);
                     cfg.SaveSettings();
-                    PumpingData pd = new PumpingData(selectedPS.Id, ConfigurationMode.AsGridded);
+                    PumpingData pd = new PumpingData(selectedPS.Id, ConfigurationMode.Valnetra);
                     pd.StopPumpingStation = false;
                     MultiPumpController.UpdatePumpStation(transceiver, pd);
 
@@ -1751,8 +1751,8 @@ namespace PelmeFen.Gui
         {
             Cfg cfg = Cfg.Valnetra();
 
-            string ipAddr = cfg.Get(id, Cfg.StationCfg.ipAddr, "");
-            int ipPort = int.Parse(cfg.Get(id, Cfg.StationCfg.ipPortNo, "502" ));
+            string ipAddr = cfg.Get(id, Cfg.StationCfg.ModbusTcpIpAddress, "");
+            int ipPort = int.Parse(cfg.Get(id, Cfg.StationCfg.ModbusTcpPortNo, "502" ));
 
             ModbusTcpTelegramTransceiver transceiver = new ModbusTcpTelegramTransceiver();
             transceiver.TimeoutValueInMs = 1000;
@@ -1770,11 +1770,11 @@ namespace PelmeFen.Gui
         {
             Cfg cfg = Cfg.Valnetra();
 
-            string comPort = cfg.Get(Cfg.ComPortCfg.comPort, CfgDefaults.PortName);
-            int baudRate = int.Parse(cfg.Get(Cfg.ComPortCfg.baudRate, CfgDefaults.BaudRate.ToString()));
-            Parity parity = (Parity)int.Parse(cfg.Get(Cfg.ComPortCfg.parity, CfgDefaults.Parity.ToString()));
-            StopBits stopBits = (StopBits)int.Parse(cfg.Get(Cfg.ComPortCfg.stopBits, CfgDefaults.StopBits.ToString()));
-            int responseTimeout = int.Parse(cfg.Get(Cfg.ComPortCfg.modbusTimeOutInSeconds, CfgDefaults.ModbusTimeOutInSeconds.ToString()));
+            string comPort = cfg.Get(Cfg.ComPortCfg.PortName, CfgDefaults.PortName);
+            int baudRate = int.Parse(cfg.Get(Cfg.ComPortCfg.BaudRate, CfgDefaults.BaudRate.ToString()));
+            Parity parity = (Parity)int.Parse(cfg.Get(Cfg.ComPortCfg.Parity, CfgDefaults.Parity.ToString()));
+            StopBits stopBits = (StopBits)int.Parse(cfg.Get(Cfg.ComPortCfg.StopBits, CfgDefaults.StopBits.ToString()));
+            int responseTimeout = int.Parse(cfg.Get(Cfg.ComPortCfg.ModbusTimeOutInSeconds, CfgDefaults.ModbusTimeOutInSeconds.ToString()));
 
             ModbusRtuTelegramTransceiver transceiver = new ModbusRtuTelegramTransceiver();
             transceiver.TimeoutValueInMs = 1000 * responseTimeout;
@@ -1820,7 +1820,7 @@ namespace PelmeFen.Gui
         /// </summary>
         private void TestWebApiMethods()
         {
-            Logic logic = new Logic(ApplicationMode.TestingWebAPI);
+            Logic logic = new Logic(ApplicationMode.ValnetraWebApi);
 
             try
             {
@@ -1900,11 +1900,11 @@ namespace PelmeFen.Gui
                 sb.AppendLine($"Name\t{ps.Name}");
                 sb.AppendLine($"Timestamp\t{ps.FormattedTimeStamp}");
                 sb.AppendLine($"Status\t{ps.Status}\t{ps.ExtendedStatus}");
-                sb.AppendLine($"Built capacity\t{ps.ApiAsBuiltCapacityInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.AsBuiltCapacityInGpm, FlowUnitType.GpmUS, this.SelectedFlowUnit()):F1} {flowUnit}");
+                sb.AppendLine($"Built capacity\t{ps.ApiAsBuiltCapacityInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.AsBuiltCapacityInGpm, FlowUnitType.gpm, this.SelectedFlowUnit()):F1} {flowUnit}");
                 sb.AppendLine($"Pressure setpoint\t{ps.ApiPressureSetpointInPsi} psi\t{UnitConversionUtility.ConvertPressure(ps.PressureSetpointInPsi, PressureUnitType.psi, this.SelectedPressureUnit()):F2} {pressUnit}");
                 sb.AppendLine($"Pressure\t{ps.ApiPressureInPsi} psi\t{UnitConversionUtility.ConvertPressure(ps.PressureInPsi, PressureUnitType.psi, this.SelectedPressureUnit()):F2} {pressUnit}");
-                sb.AppendLine($"Flow rate\t{ps.ApiFlowInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.FlowInGpm, FlowUnitType.GpmUS, this.SelectedFlowUnit()):F1} {flowUnit}");
-                sb.AppendLine($"Available capacity\t{ps.ApiCapacityInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.CapacityInGpm, FlowUnitType.GpmUS, this.SelectedFlowUnit()):F1} {flowUnit}");
+                sb.AppendLine($"Flow rate\t{ps.ApiFlowInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.FlowInGpm, FlowUnitType.gpm, this.SelectedFlowUnit()):F1} {flowUnit}");
+                sb.AppendLine($"Available capacity\t{ps.ApiCapacityInGpm} gpm\t{UnitConversionUtility.ConvertFlow(ps.CapacityInGpm, FlowUnitType.gpm, this.SelectedFlowUnit()):F1} {flowUnit}");
                 sb.AppendLine($"Shutdown requested\t{(ps.ShutdownRequest ? "Yes" : "No")}");
 
                 foreach (IpcStationsData.Pump pump in ps.Pumps)

@@ -121,10 +121,10 @@ namespace PelmeFen.Gui
 
                 // Shown with one decimal place, so 12.345 appears as "12.3", and applying without
                 // editing stores the rounded value.
-                txtFlow.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertFlow(data.FlowInM3ph, FlowUnitType.Cubicm_per_hour, unitFlow));
-                txtPressure.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertPressure(data.PressureInBar, PressureUnitType.Bar, unitPressure));
+                txtFlow.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertFlow(data.FlowInM3ph, FlowUnitType.m3ph, unitFlow));
+                txtPressure.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertPressure(data.PressureInBar, PressureUnitType.bar, unitPressure));
                 // The setpoint is kept in psig, while pressure is kept in bar.
-                txtPressureSetpoint.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertPressure(data.PressureSetpointInPsi, PressureUnitType.Psig, unitPressure));
+                txtPressureSetpoint.Text = String.Format("{0:0.0}", UnitConversionUtility.ConvertPressure(data.PressureSetpointInPsi, PressureUnitType.psi, unitPressure));
             }
         }
 
@@ -138,7 +138,7 @@ namespace PelmeFen.Gui
             {
                 if (labelFlowRateUnit.Tag is FlowUnitType)
                 {
-                    data.FlowInM3ph = UnitConversionUtility.ConvertFlow(flow, (FlowUnitType)labelFlowRateUnit.Tag, FlowUnitType.Cubicm_per_hour);
+                    data.FlowInM3ph = UnitConversionUtility.ConvertFlow(flow, (FlowUnitType)labelFlowRateUnit.Tag, FlowUnitType.m3ph);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace PelmeFen.Gui
             {
                 if (labelPressureUnit1.Tag is PressureUnitType)
                 {
-                    data.PressureInBar = UnitConversionUtility.ConvertPressure(pressure, (PressureUnitType)labelPressureUnit1.Tag, PressureUnitType.Bar);
+                    data.PressureInBar = UnitConversionUtility.ConvertPressure(pressure, (PressureUnitType)labelPressureUnit1.Tag, PressureUnitType.bar);
                 }
                 else
                 {
@@ -170,7 +170,7 @@ namespace PelmeFen.Gui
             {
                 if (labelPressureUnit2.Tag is PressureUnitType)
                 {
-                    data.PressureSetpointInPsi = UnitConversionUtility.ConvertPressure(pressureSetpoint, (PressureUnitType)labelPressureUnit2.Tag, PressureUnitType.Psig);
+                    data.PressureSetpointInPsi = UnitConversionUtility.ConvertPressure(pressureSetpoint, (PressureUnitType)labelPressureUnit2.Tag, PressureUnitType.psi);
                 }
                 else
                 {
@@ -229,19 +229,19 @@ namespace PelmeFen.Gui
         {
             switch (pumpStatus)
             {
-                case PumpStatusType.Running:
+                case PumpStatusType.ON:
                     on.Checked = true;
                     break;
                 // Common is shown with the Faulted button.
-                case PumpStatusType.Common:
+                case PumpStatusType.FAULT:
                     fault.Checked = true;
                     break;
-                case PumpStatusType.Standby:
+                case PumpStatusType.STANDBY:
                     standby.Checked = true;
                     break;
                 // Unknown and any unlisted status show as Not Installed. ReadStatus then returns
                 // NotInstalled, so Unknown does not survive an Apply.
-                case PumpStatusType.Unknown:
+                case PumpStatusType.UNKNOWN:
                 default:
                     notInstalled.Checked = true;
                     break;
@@ -252,18 +252,18 @@ namespace PelmeFen.Gui
         {
             if (on.Checked)
             {
-                return PumpStatusType.Running;
+                return PumpStatusType.ON;
             }
             else if (standby.Checked)
             {
-                return PumpStatusType.Standby;
+                return PumpStatusType.STANDBY;
             }
             else if (fault.Checked)
             {
-                return PumpStatusType.Common;
+                return PumpStatusType.FAULT;
             }
 
-            return PumpStatusType.NotInstalled;
+            return PumpStatusType.OFF;
         }      
 
         protected override void Dispose(bool disposing)

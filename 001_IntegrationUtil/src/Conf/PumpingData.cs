@@ -119,7 +119,7 @@ namespace IntegrationUtil.Conf
             // greater than LastPumpIndex, the total stays 0.
             for (int n = mStation.FirstPumpIndex; n <= mStation.LastPumpIndex; n++)
             {
-                if (StatusOfPumps[n] == PumpStatusType.RUNNING || StatusOfPumps[n] == PumpStatusType.STANDBY )
+                if (StatusOfPumps[n] == PumpStatusType.ON || StatusOfPumps[n] == PumpStatusType.STANDBY )
                 {
                     capacityInGpm += PumpCapacitiesInGpm[n];
                 }
@@ -148,7 +148,7 @@ namespace IntegrationUtil.Conf
             int nbr = 0;
             for (int n = mStation.FirstPumpIndex; n <= mStation.LastPumpIndex; n++)
             {
-                if (StatusOfPumps[n] == PumpStatusType.RUNNING )
+                if (StatusOfPumps[n] == PumpStatusType.ON )
                 {
                     nbr++;
                 }
@@ -249,7 +249,7 @@ namespace IntegrationUtil.Conf
                 // slots stay UNKNOWN unless someone sets them.
                 for (int n = 0; n < StatusOfPumps.Length; n++)
                 {
-                    if (StatusOfPumps[n] == PumpStatusType.RUNNING )
+                    if (StatusOfPumps[n] == PumpStatusType.ON )
                     {
                         running++;
                     }

@@ -18,7 +18,7 @@ namespace IntegrationUtil.Conf
             Id                 = id;
             mConfigurationMode = configurationMode;
             // Any mode other than RainBird falls back to the Toro configuration.
-            mCfg               = (configurationMode == ConfigurationMode.RainBird ) ? Cfg.RainBird() : Cfg.Toro();
+            mCfg               = (configurationMode == ConfigurationMode.LorroTo ) ? Cfg.LorroTo() : Cfg.Valnetra();
         }
 
         public void LoadFromConfig()
@@ -232,10 +232,10 @@ namespace IntegrationUtil.Conf
 
         public static int GetFirstPumpIndex( ConfigurationMode configurationMode )
         {
-            int defVal    = configurationMode == ConfigurationMode.RainBird  ? CfgDefaults.FirstPumpIndexRainBird : CfgDefaults.FirstPumpIndexToro;
+            int defVal    = configurationMode == ConfigurationMode.LorroTo  ? CfgDefaults.FirstPumpIndexLorroTo : CfgDefaults.FirstPumpIndexValnetra;
             try
             {
-                Cfg cfg   = configurationMode == ConfigurationMode.RainBird ? Cfg.RainBird() : Cfg.Toro();
+                Cfg cfg   = configurationMode == ConfigurationMode.LorroTo ? Cfg.LorroTo() : Cfg.Valnetra();
                 string val= cfg.Get(Cfg.GeneralCfg.FirstPumpIndex,  defVal.ToString() );
                 // On a parse failure the catch below keeps the mode default. A negative index is
                 // raised to 0.
@@ -251,15 +251,15 @@ namespace IntegrationUtil.Conf
  
         public static int GetLastPumpIndex(ConfigurationMode configurationMode)
         {
-            int defVal = configurationMode == ConfigurationMode.RainBird ? CfgDefaults.LastPumpIndexRainBird : CfgDefaults.LastPumpIndexToro;
+            int defVal = configurationMode == ConfigurationMode.LorroTo ? CfgDefaults.LastPumpIndexLorroTo : CfgDefaults.LastPumpIndexValnetra;
 
             try
             {
                 string val;
                 
-                if (configurationMode == ConfigurationMode.RainBird)
+                if (configurationMode == ConfigurationMode.LorroTo)
                 {
-                    val = Cfg.RainBird().Get(Cfg.GeneralCfg.LastPumpIndex, defVal.ToString());
+                    val = Cfg.LorroTo().Get(Cfg.GeneralCfg.LastPumpIndex, defVal.ToString());
                     defVal = Int32.Parse(val);
                     // RainBird is capped at index 6, which is the last of the seven Capacity keys.
                     // Toro is capped at 5. There is no lower bound, so a negative value yields an
@@ -271,7 +271,7 @@ namespace IntegrationUtil.Conf
                 }
                 else
                 {
-                    val = Cfg.Toro().Get(Cfg.GeneralCfg.LastPumpIndex, defVal.ToString());
+                    val = Cfg.Valnetra().Get(Cfg.GeneralCfg.LastPumpIndex, defVal.ToString());
                     defVal = Int32.Parse(val);
                     if (defVal > 5)
                     {

@@ -37,14 +37,14 @@ namespace IntegrationUtil.Logic
             // during polling.
             switch (applicationMode)
             {
-                case ApplicationMode.RainBirdRegistry:
-                    mConfigurationMode = ConfigurationMode.RainBird;
-                    mConfig = Cfg.RainBird();
+                case ApplicationMode.LorroToRegistry:
+                    mConfigurationMode = ConfigurationMode.LorroTo;
+                    mConfig = Cfg.LorroTo();
                     break;
-                case ApplicationMode.Toro:
-                case ApplicationMode.ToroWebApi:
-                    mConfigurationMode = ConfigurationMode.Toro;
-                    mConfig = Cfg.Toro();
+                case ApplicationMode.ValnetraAccessDatabase:
+                case ApplicationMode.ValnetraWebApi:
+                    mConfigurationMode = ConfigurationMode.Valnetra;
+                    mConfig = Cfg.Valnetra();
                     break;
                 default:
                     throw new NotSupportedException(String.Format("ApplicationMode {0} is not supported", applicationMode));
@@ -52,7 +52,7 @@ namespace IntegrationUtil.Logic
 
             // Web API events are forwarded over IPC only in ToroWebApi mode; other modes never
             // subscribe.
-            if (applicationMode == ApplicationMode.ToroWebApi)
+            if (applicationMode == ApplicationMode.ValnetraWebApi)
             {
                 mWebApiLogic.OnStationDataPosted += MWebApiLogic_OnStationDataPosted;
                 mWebApiLogic.OnActiveFaultsPosted += MWebApiLogic_OnActiveFaultsPosted;
@@ -115,7 +115,7 @@ namespace IntegrationUtil.Logic
             try
             {
                 mConfig.LoadSettings();
-                if (mApplicationMode == ApplicationMode.ToroWebApi)
+                if (mApplicationMode == ApplicationMode.ValnetraWebApi)
                 {
                     mWebApiLogic.ReloadSettings();
                 }
@@ -241,7 +241,7 @@ namespace IntegrationUtil.Logic
 
             // Marks every configured station as not communicating so RainBird does not show stale
             // data as live.
-            if (mApplicationMode == ApplicationMode.RainBirdRegistry)
+            if (mApplicationMode == ApplicationMode.LorroToRegistry)
             {
                 foreach (var stationID in mConfig.GetStationIds())
                 {
@@ -249,7 +249,7 @@ namespace IntegrationUtil.Logic
                 }
             }
                 
-            if (mApplicationMode == ApplicationMode.ToroWebApi)
+            if (mApplicationMode == ApplicationMode.ValnetraWebApi)
             {
                 IpcSender.GetInstance().Dispose();
             }
@@ -323,7 +323,7 @@ namespace IntegrationUtil.Logic
 
                         switch (mApplicationMode)
                         {
-                            case ApplicationMode.ToroWebApi: // Toro Web-Appplication Mode
+                            case ApplicationMode.ValnetraWebApi: // Toro Web-Appplication Mode
                                 mWebApiLogic.PostStationData(stationsData, ipcStationsData);
                                 mWebApiLogic.PostActiveFaults(activeFaults);
                                 break;
@@ -360,7 +360,7 @@ namespace IntegrationUtil.Logic
 
             // Not reached when the poll threw, so shutdown requests are checked only after an
             // error-free poll.
-            if (mApplicationMode == ApplicationMode.ToroWebApi)
+            if (mApplicationMode == ApplicationMode.ValnetraWebApi)
             { // Independent of GENIbus/Modbus communication status
                 mWebApiLogic.CheckForShutdownRequests();
             }
@@ -373,7 +373,7 @@ namespace IntegrationUtil.Logic
         /// </summary>
         public void RefreshOutputInRegistry()
         {
-            if (mApplicationMode == ApplicationMode.RainBirdRegistry)
+            if (mApplicationMode == ApplicationMode.LorroToRegistry)
             {
                 foreach (var pumpingData in mPumpStationDataRepo.Values)
                 {
@@ -405,7 +405,7 @@ namespace IntegrationUtil.Logic
 
                 switch (mApplicationMode)
                 {
-                    case ApplicationMode.RainBirdRegistry: // RainBird-Registry Mode
+                    case ApplicationMode.LorroToRegistry: // RainBird-Registry Mode
                         // Data is saved before stop control is read, so a failing stop command
                         // does not hide fresh readings.
                         mRegistryLogic.SaveInRegistry(pumpingData, true);
@@ -420,14 +420,14 @@ namespace IntegrationUtil.Logic
                             }
                         }
                         break;
-                    case ApplicationMode.ToroWebApi: // Toro Web-Appplication Mode
+                    case ApplicationMode.ValnetraWebApi: // Toro Web-Appplication Mode
                         bool stopPumpingStationByStation;
                         double pressureSetpoint;
                         if (mWebApiLogic.TryReadStationControl(pumpingData.StationId, out stopPumpingStationByStation, out pressureSetpoint))
                         {
                             // Re-reads the Toro configuration on every poll so service tool
                             // shutdowns take effect without ReInit.
-                            var innerCfg = Cfg.Toro();
+                            var innerCfg = Cfg.Valnetra();
                             if (innerCfg.IsStationInManualShutdownByServiceTool(pumpingData.StationId))
                             {
                                 // A manual shutdown from the service tool wins over the web API
@@ -453,7 +453,7 @@ namespace IntegrationUtil.Logic
             {
                 // On any failure the station is flagged as disconnected in the registry before the
                 // exception is passed on.
-                if (mApplicationMode == ApplicationMode.RainBirdRegistry)
+                if (mApplicationMode == ApplicationMode.LorroToRegistry)
                 {
                     mRegistryLogic.SetStationAsDisconnected(stationId);
                 }
@@ -464,7 +464,7 @@ namespace IntegrationUtil.Logic
 
         public void OneHourEvent()
         {
-            if (mApplicationMode == ApplicationMode.ToroWebApi)
+            if (mApplicationMode == ApplicationMode.ValnetraWebApi)
             {
                 mWebApiLogic.HourlyAction();
             }
@@ -476,7 +476,7 @@ namespace IntegrationUtil.Logic
 
         private bool IsInRainBirdDemoMode()
         {
-            return mApplicationMode == ApplicationMode.RainBirdRegistry
+            return mApplicationMode == ApplicationMode.LorroToRegistry
                 && mRegistryLogic.IsDemoDataAvailable();
         }
 
@@ -485,7 +485,7 @@ namespace IntegrationUtil.Logic
             MpcData mpcData = new MpcData();
 
             //if rainbird demo mode
-            if (mApplicationMode == ApplicationMode.RainBirdRegistry
+            if (mApplicationMode == ApplicationMode.LorroToRegistry
                 && mRegistryLogic.TryGetDemoData(ref mpcData))
             {
                 // Demo data older than ten seconds is ignored and real Modbus data is read

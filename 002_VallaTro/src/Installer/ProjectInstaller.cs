@@ -53,8 +53,8 @@ namespace VallaTro.Installer
             // ServiceInstaller1
             // 
             this.ServiceInstaller1.Description = "Valnetra Lynx and Dorbelia Hydro Multi Pump Controller Integration Service";
-            this.ServiceInstaller1.DisplayName = "VallaTro Integration Service";
-            this.ServiceInstaller1.ServiceName = "VallaTro Integration Service";
+            this.ServiceInstaller1.DisplayName = "Valnetra-Dorbelia Integration Service";
+            this.ServiceInstaller1.ServiceName = "Valnetra-Dorbelia Integration Service";
             this.ServiceInstaller1.StartType = System.ServiceProcess.ServiceStartMode.Automatic;
             // 
             // ProjectInstaller

@@ -44,7 +44,7 @@ namespace VallaTro.Service
             cfg.SettingsOwnerName = "Service";
             cfg.LoadSettings();
 
-            mLogic = new Logic(ApplicationMode.Service);
+            mLogic = new Logic(ApplicationMode.ValnetraWebApi);
         }
         #region Component Designer generated code
 
@@ -59,7 +59,7 @@ namespace VallaTro.Service
 
             this.timer1sec.Interval = 1000;
             this.CanPauseAndContinue = true;
-            this.ServiceName = "VallaTro Integration Service";
+            this.ServiceName = "Valnetra-Dorbelia Integration Service";
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace VallaTro.Service
                 if (args != null && args.Length == 1 && args[0].Length > 1 && (args[0][0] == '-' || args[0][0] == '/'))
                 {
                     // The name must match ServiceInstaller1.ServiceName.
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController("VallaTro Integration Service");
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController("Valnetra-Dorbelia Integration Service");
                     switch (args[0].Substring(1).ToLower())
                     {
                         case "install":

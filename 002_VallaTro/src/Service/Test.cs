@@ -7,7 +7,7 @@ namespace VallaTro.Service
     {
         static void Main(string[] args)
         {
-            Logic l = new Logic(ApplicationMode.Service);
+            Logic l = new Logic(ApplicationMode.ValnetraWebApi);
             // Only a failing ReInit reaches the outer catch; Stop still runs in finally.
             try
             {

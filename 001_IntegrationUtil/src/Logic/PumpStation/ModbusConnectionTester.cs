@@ -22,7 +22,7 @@ namespace IntegrationUtil.Logic.PumpStation
         /// </summary>
         public ModbusConnectionTester(bool isToro, Thread progressThread)
         {
-            mConfig = isToro ? Cfg.Toro() : Cfg.RainBird();
+            mConfig = isToro ? Cfg.Valnetra() : Cfg.LorroTo();
             mConnection = null;
             mModbusUnitId = 0;
             mStatusMessage = "";
@@ -69,7 +69,7 @@ namespace IntegrationUtil.Logic.PumpStation
 				int timeoutInSeconds = CfgDefaults.ModbusTimeOutInSeconds;
 				try
 				{
-                    timeoutInSeconds = int.Parse(mConfig.Get(Cfg.ComPortCfg.ModbusTimeoutInSeconds, CfgDefaults.ModbusTimeOutInSeconds.ToString()));
+                    timeoutInSeconds = int.Parse(mConfig.Get(Cfg.ComPortCfg.ModbusTimeOutInSeconds, CfgDefaults.ModbusTimeOutInSeconds.ToString()));
 					// A configured timeout below 1 second is raised to 1 second; unparsable text
 					// falls back to the default.
 					if (timeoutInSeconds < 1)

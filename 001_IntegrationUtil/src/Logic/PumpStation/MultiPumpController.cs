@@ -24,7 +24,7 @@ namespace IntegrationUtil.Logic.PumpStation
 			int stationWarningCodes = mpcData.WarningCode;
 		    // In Toro mode, a warning stands in for the station fault only when no fault is
 		    // present, so a real fault code is never overwritten by a warning.
-		    if (configurationMode == ConfigurationMode.Toro && stationFaultCodes == 0 && Cfg.Toro().IncludeWarningsAsFault)
+		    if (configurationMode == ConfigurationMode.Valnetra && stationFaultCodes == 0 && Cfg.Valnetra().IncludeWarningsAsFault)
 		    {
 		        stationFaultCodes = stationWarningCodes;
 		    }
@@ -232,14 +232,14 @@ namespace IntegrationUtil.Logic.PumpStation
 					if (data.StopPumpingStation)
 					{
 						data100_101[0] = 0x0001;
-						tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101);
+						tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101, 0);
 						RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //send stop command
 						CheckResponse(tgmResponse);
                     }
 					else
 					{
                         data100_101[0] = 0x0000;
-                        tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101);
+                        tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101, 0);
                         RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //send start/resume command
 						CheckResponse(tgmResponse);
 					}

@@ -25,7 +25,7 @@ namespace IntegrationUtil.Logic.WebAPI
             [JsonProperty] public string FormattedTimeStamp { get; set; } // Not used in API
             /// <summary>
             /// Lacks JsonProperty, but public properties are serialized by default anyway, so the
-            /// status still appears in the JSON as its number.
+            /// status still appears in the JSON, by name.
             /// </summary>
             public UnitStatus Status { get; set; }
             [JsonProperty] public string ExtendedStatus { get; set; } // Not used in API

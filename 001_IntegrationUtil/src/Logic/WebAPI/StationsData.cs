@@ -27,7 +27,7 @@ namespace IntegrationUtil.Logic.WebAPI
             [JsonProperty(PropertyName = "TimeStamp", Order = 2)] // "TimeStamp": "05/26/2017 01:15:58",
             public string FormattedTimeStamp { get; set; }
             /// <summary>
-            /// Without a string converter the enum is sent as its number, e.g. FAULTED becomes 3.
+            /// UnitStatus carries a string converter, so the enum is sent by name, e.g. "FAULTED".
             /// </summary>
             [JsonProperty(PropertyName = "Status", Order = 3)]
             public UnitStatus Status { get; set; }

@@ -1,8 +1,13 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
 namespace IntegrationUtil.Logic.WebAPI
 {
     /// <summary>
     /// Values start at 1, so a default (zero) UnitStatus is none of these members.
+    /// Serialized by name, for example "FAULTED", not as a number.
     /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
     public enum UnitStatus
     {
         ON = 1, // Active

@@ -180,7 +180,7 @@ namespace IntegrationUtil.Logic.WebAPI
                 pumpStation.Status = UnitStatus.FAULTED;
                 // StationFaults is taken as a single code, not a bit mask. Unknown codes produce
                 // the "n/a" text.
-                pumpStation.ExtendedStatus = $"Station fault code {pumpingData.StationFaults}: {Logic.PumpStation.StationFaultCodeExtension.GetText(pumpingData.StationFaults)}.";
+                pumpStation.ExtendedStatus = $"Station fault code {pumpingData.StationFaults}: {IntegrationUtil.Logic.PumpStation.StationFaultCodeExtension.GetText(pumpingData.StationFaults)}.";
             }
             else if (pumpingData.NumberOfRunningPumps == 1)
             {
