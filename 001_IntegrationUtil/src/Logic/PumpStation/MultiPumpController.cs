@@ -114,8 +114,8 @@ namespace IntegrationUtil.Logic.PumpStation
 			ushort pressure = mpcData.Pressure;
 			if (pressure != ushort.MaxValue)
 			{
-				// The raw value is in mPsi, so a raw 45000 gives 45.0 psi.
-				data.SetPressure(pressure * 0.001);
+				// The raw value is in mPsi, so a raw 45000 gives 45.0 psi, stored in bar as PumpingData keeps it.
+				data.SetPressure(Utilities.UnitConversionUtility.ConvertPressure(pressure * 0.001, PressureUnitType.psi, PressureUnitType.bar));
 			}
 			else
 			{

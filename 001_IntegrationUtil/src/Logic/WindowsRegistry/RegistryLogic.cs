@@ -12,7 +12,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
         public List<PumpingStationInRegistry> GetStations()
         {
             var list = new List<PumpingStationInRegistry>();
-            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch");
+            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey);
             var keyNames = keyPumpWatch.GetSubKeyNames();
 
             foreach (var keyName in keyNames)
@@ -63,14 +63,14 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void RemoveStation(string stationId)
         {
-            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch");
+            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey);
             keyPumpWatch.DeleteSubKeyTree("Pump" + stationId);
             keyPumpWatch.Close();
         }
 
         public void SaveAppPathAndTitle(string path, string title)
         {
-            var keyAppData = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\AppData");
+            var keyAppData = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey + "\\" + RegistryKeys.AppDataKey);
             keyAppData.SetValue("Path\\exeName", path, RegistryValueKind.String);
             keyAppData.SetValue("AppTitle", title, RegistryValueKind.String);
             keyAppData.Close();
@@ -78,7 +78,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void SetNumberOfPumpStations(int numberOfPumpStations)
         {
-            var keyAppData = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\AppData");
+            var keyAppData = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey + "\\" + RegistryKeys.AppDataKey);
             keyAppData.SetValue("Number of pump stations", numberOfPumpStations.ToString(), RegistryValueKind.String);
             keyAppData.Close();
         }
@@ -93,7 +93,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
         /// <param name="isUpdated">True if data is updated</param>
         internal void SaveInRegistry(PumpingData data, bool isUpdated)
         {
-            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\Pump" + data.StationId);
+            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey + "\\" + RegistryKeys.Station + data.StationId);
             var keyStatus = keyPumpWatch.CreateSubKey("Status");
             keyStatus.SetValue("Actual Flow", data.Flow, RegistryValueKind.String);
             keyStatus.SetValue("Available Capacity", data.TotalAvailableCapacity, RegistryValueKind.String);
@@ -130,7 +130,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public bool TryReadStationControl(PumpingData data, out bool stopPumpStation)
         {
-            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\Pump" + data.StationId);
+            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey + "\\" + RegistryKeys.Station + data.StationId);
             var keyControl = keyPumpWatch.CreateSubKey("Control");
 
             var value = keyControl.GetValue("Station Stop", "");
@@ -156,7 +156,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void SetStationAsDisconnected(PumpStationID stationId)
         {
-            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\Pump" + stationId.AsText);
+            var keyPumpWatch = Registry.CurrentUser.CreateSubKey(RegistryKeys.BaseKey + "\\" + RegistryKeys.Station + stationId.AsText);
             var keyControl = keyPumpWatch.CreateSubKey("Control");
 
             // In RainBird TC/MC software it is possible that istead of availaible capacity it is better to monitor this key, which exists in RainBird Registry Settings. 
@@ -167,7 +167,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void UpdateStationStopValue(string stationId, string val)
         {
-            var path = @"SOFTWARE\VB and VBA Program Settings\RainBird\PumpWatch\Pump" + stationId;
+            var path = RegistryKeys.BaseKey + "\\" + RegistryKeys.Station + stationId;
             var key = Registry.CurrentUser.CreateSubKey(path);
             var control = key.CreateSubKey("Control");
             control.SetValue("Station Stop", val);
@@ -176,7 +176,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public bool IsDemoDataAvailable()
         {
-            var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dorbelia\RainBirdDemo");
+            var key = Registry.CurrentUser.CreateSubKey(RegistryKeys.DemoBaseKey);
 
             var timestampValue = key.GetValue("Timestamp", "") as string;
             key.Close();
@@ -204,7 +204,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
         {
             bool timeAdj = false;
 
-            var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dorbelia\RainBirdDemo");
+            var key = Registry.CurrentUser.CreateSubKey(RegistryKeys.DemoBaseKey);
             var timestampValue = key.GetValue("Timestamp", "") as string;
             DateTime timestamp;
             if (DateTime.TryParseExact(timestampValue, "o", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out timestamp))
@@ -233,7 +233,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void SetDemoData(MpcData data)
         {
-            var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dorbelia\RainBirdDemo");
+            var key = Registry.CurrentUser.CreateSubKey(RegistryKeys.DemoBaseKey);
             key.SetValue("Timestamp", data.Timestamp.ToString("o", CultureInfo.InvariantCulture), RegistryValueKind.String);
             key.SetValue("Pressure", data.Pressure, RegistryValueKind.DWord);
             key.SetValue("Flow", data.Flow, RegistryValueKind.DWord);
@@ -247,7 +247,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
         public void EndDemoMode()
         {
-            var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dorbelia\RainBirdDemo");
+            var key = Registry.CurrentUser.CreateSubKey(RegistryKeys.DemoBaseKey);
             key.SetValue("Timestamp", "", RegistryValueKind.String);
             key.Close();
         }
