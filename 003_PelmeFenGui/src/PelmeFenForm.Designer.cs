@@ -142,7 +142,7 @@ namespace PelmeFen.Gui
             this.btnApplySettings = new System.Windows.Forms.Button();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.btnShowSimulatedValues = new System.Windows.Forms.Button();
-            this.mServiceController = new System.ServiceProcess.ServiceController();
+            this.mServiceController = new System.ServiceProcess.ServiceController("Valnetra-Dorbelia Integration Service");
             this.mServiceStateTimer = new System.Windows.Forms.Timer(this.components);
             this.mEventLog = new System.Diagnostics.EventLog();
             this.imageListTestIcons = new System.Windows.Forms.ImageList(this.components);
@@ -1652,10 +1652,6 @@ namespace PelmeFen.Gui
             this.toolTip1.SetToolTip(this.btnShowSimulatedValues, "Enter simulated pumping station values ");
             this.btnShowSimulatedValues.UseVisualStyleBackColor = true;
             this.btnShowSimulatedValues.Click += new System.EventHandler(this.btnShowSimulatedValues_Click);
-            // 
-            // mServiceController
-            // 
-            this.mServiceController.ServiceName = "Valnetra-Dorbelia Integration Service";
             // 
             // mServiceStateTimer
             // 

@@ -171,6 +171,8 @@ namespace PelmeFen.Gui
             {
                 statusMessage.Text = "Failed to load settings: " + ex.Message;
             }
+
+            workerLoadLogs.RunWorkerAsync();
         }
 
         /// <summary>
