@@ -911,7 +911,7 @@ namespace PelmeFen.Gui
                 // A saved port that is no longer present is added to the list, so the saved
                 // selection is kept rather than silently replaced.
                 string comPort = cfg.Get(Cfg.ComPortCfg.PortName, cbbComPort.SelectedValue?.ToString() ?? "");
-                if ( cbbComPort.FindString(comPort) < 0)
+                if ( cbbComPort.FindStringExact(comPort) < 0 && cbbComPort.FindString(comPort + ":") < 0)
                 {
                     ((DataTable)cbbComPort.DataSource).Rows.Add(new object[] { comPort, comPort });
                 }

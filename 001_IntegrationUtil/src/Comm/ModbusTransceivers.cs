@@ -363,7 +363,7 @@ namespace IntegrationUtil.Comm
                                 mWaitingForReply = false; // reply received
                             }
                         }
-                        else if(CommUtil.WRITE_HOLDING_REGISTERS == mFuncCode)
+                        else if(CommUtil.WRITE_HOLDING_REGISTERS == (mFuncCode & 0x7F))  // also its exception reply
                         {
                             startRegister = (UInt16)((mIncomingTelegramBuffer[8] << 8) + mIncomingTelegramBuffer[9]);
                             numberOfRegisters = (UInt16)((mIncomingTelegramBuffer[10] << 8) + mIncomingTelegramBuffer[11]);

@@ -496,14 +496,8 @@ namespace IntegrationUtil.Conf
                     mActiveStationAlarmCode = value;
 
                     // Only a positive code counts as an alarm. A negative code raises Disappeared.
-                    if (value > 0)
-                    {
-                        HasStationAlarmAppeared = true;
-                    }
-                    else
-                    {
-                        HasStationAlarmDisappeared = true;
-                    }
+                    HasStationAlarmAppeared = (value > 0);
+                    HasStationAlarmDisappeared = !HasStationAlarmAppeared;
                 }
                 else
                 {
