@@ -113,8 +113,10 @@ namespace IntegrationSuite.Tests
             }
             try
             {
-                using (var tool = new Tool(Stands.Settings(0, "/dev/pts/77", 8090, "t")))
+                // The saved port is a prefix of a detected one, and is kept as it is.
+                using (var tool = new Tool(Stands.Settings(0, "COM999", 8090, "t")))
                 {
+                    Assert.Equal("COM999", tool.Get<ComboBox>("cbbComPort").SelectedValue);
                     var baud = tool.Get<ComboBox>("cbbBaudRate");
                     var parity = tool.Get<ComboBox>("cbbParity");
                     var stopBits = tool.Get<ComboBox>("cbbStopBits");
@@ -127,7 +129,7 @@ namespace IntegrationSuite.Tests
                     var labels = portList.Items.Cast<DataRowView>().Select(r => (string)r["display"]).ToList();
                     Assert.Contains("COM9998: PC Tool link", labels);
                     Assert.Contains("COM9999: USB adaptor", labels);
-                    Assert.DoesNotContain("/dev/pts/77", labels);
+                    Assert.DoesNotContain("COM999", labels);
                     Assert.Equal("COM9999", portList.SelectedValue);
                     Assert.Equal(19200, baud.SelectedItem);
                     Assert.Equal(0, parity.SelectedValue);
