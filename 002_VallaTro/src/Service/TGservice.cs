@@ -24,6 +24,10 @@ namespace VallaTro.Service
         /// </summary>
         private  bool mReloadSettings = true;
         /// <summary>
+        /// Held through a tick; a poll can outlast the second, and the next tick is then skipped.
+        /// </summary>
+        private readonly object mTickLock = new object();
+        /// <summary>
         /// Both counters start at 0, so the first tick after start runs both events at once.
         /// </summary>
         private int m_tenSecondEventCounter = 0;
@@ -89,7 +93,7 @@ namespace VallaTro.Service
                     string filter = path.Substring(path.LastIndexOf('\\') + 1);
                     path = path.Substring(0, path.LastIndexOf('\\'));
                     mSettingsWatcher = new FileSystemWatcher();
-                    mSettingsWatcher.Path = path;
+                    mSettingsWatcher.Path = path.Replace('\\', Path.DirectorySeparatorChar);
                     mSettingsWatcher.Filter = filter;
                     // One save can raise several Changed events; the flag folds them into one
                     // reload on the next tick.
@@ -133,6 +137,8 @@ namespace VallaTro.Service
 
         private void timer1sec_Elapsed(object sender, ElapsedEventArgs e)
         {
+            if (!System.Threading.Monitor.TryEnter(mTickLock))
+                return;
             try
             {
                 if (mReloadSettings)
@@ -184,6 +190,7 @@ namespace VallaTro.Service
                     m_hourlyEventCounter = HourlyEventCounterStartValue;
                 else
                     m_hourlyEventCounter--;
+                System.Threading.Monitor.Exit(mTickLock);
             }
         }
 

@@ -17,11 +17,11 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
             foreach (var keyName in keyNames)
             {
-                if (keyName.StartsWith("Pump"))
+                if (keyName.StartsWith("Pump", StringComparison.OrdinalIgnoreCase))
                 {
                     var station = new PumpingStationInRegistry();
                     // Subkeys named e.g. "Pump3" give station ID "3"; other subkeys are skipped.
-                    station.StationId = keyName.Replace("Pump", "");
+                    station.StationId = keyName.Substring("Pump".Length);
                     var key = keyPumpWatch.OpenSubKey(keyName);
                     if (key != null)
                     {
@@ -98,7 +98,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
             keyStatus.SetValue("Actual Flow", data.Flow, RegistryValueKind.String);
             keyStatus.SetValue("Available Capacity", data.TotalAvailableCapacity, RegistryValueKind.String);
             keyStatus.SetValue("Jokey Present", data.IsPilotPumpInstalled ? "1" : "0", RegistryValueKind.String);
-            keyStatus.SetValue("No of pumps", data.NumberOfPumps, RegistryValueKind.String);
+            keyStatus.SetValue("No of pumps", data.NumberOfPumps.ToString(), RegistryValueKind.String);
             keyStatus.SetValue("Pressure", data.Pressure, RegistryValueKind.String);
             keyStatus.SetValue("Pump Capacity", data.TotalPressureCapacity, RegistryValueKind.String);
 
