@@ -98,6 +98,14 @@ namespace IntegrationSuite.Tests
                 Assert.Contains("IsApiAllowedToStopStation=False", saved);
                 Assert.Contains("Name=Renamed", saved);
                 Assert.Contains("PumpingStationId=01", saved);
+
+                using (var fresh = new Tool(saved))
+                {
+                    Assert.Equal("http://127.0.0.1:9/api/", fresh.Get<TextBox>("tbWebApiBaseUrl").Text);
+                    Assert.Equal("new-token", fresh.Get<TextBox>("tbWebApiSecret").Text);
+                    Assert.False(fresh.Get<CheckBox>("cbAllowApiToStopStation").Checked);
+                    Assert.Equal("Renamed", fresh.Get<TextBox>("tbName").Text);
+                }
             }
         }
 
