@@ -28,6 +28,7 @@ namespace IntegrationSuite.Tests
             mRegistry.EndDemoMode();
             using (var station = Stands.Station(port, null, Rig.Registers))
             {
+                Directory.CreateDirectory(TextFileCfg.DefaultValnetraSettingsPath);
                 File.WriteAllText(ini, "[General]\nPumpingStationId=7\nUseModbusTcp=True\n[ComPort]\nModbusTimeOutInSeconds=1\n[Station_7]\n"
                     + "ModBusAddress=1\nModbusTcpIpAddress=127.0.0.1\nModbusTcpPortNo=" + port + "\nCapacity1=500\nCapacity2=500\nCapacity3=250\n");
                 var logic = new Logic(ApplicationMode.LorroToRegistry);
@@ -64,7 +65,8 @@ namespace IntegrationSuite.Tests
             }
             finally
             {
-                mRegistry.RemoveStation("7");
+                // only where the body got as far as writing it, so a failing body shows its own cause
+                if (mRegistry.GetStations().Any(s => s.StationId == "7")) mRegistry.RemoveStation("7");
             }
         }
 
@@ -90,7 +92,8 @@ namespace IntegrationSuite.Tests
             }
             finally
             {
-                mRegistry.RemoveStation("7");
+                // only where the body got as far as writing it, so a failing body shows its own cause
+                if (mRegistry.GetStations().Any(s => s.StationId == "7")) mRegistry.RemoveStation("7");
             }
         }
 
