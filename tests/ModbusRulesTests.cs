@@ -30,6 +30,49 @@ namespace IntegrationSuite.Tests
             data.StopPumpingStation = true;
             MultiPumpController.UpdatePumpStation(link, data);
             Assert.Equal(new byte[] { 0, 0, 0, 11, 1, 16, 0, 100, 0, 2, 4, 0, 1, 0, 4 }, conn.Written[2].Skip(2));
+
+            // 100 registers (209 bytes) arrive well within the 400 ms timeout.
+            var full = Link(true, req => Tcp(req, new byte[] { req[6], 3, 200 }.Concat(Enumerable.Range(0, 200).Select(i => (byte)i)).ToArray()), out _);
+            Assert.Equal(0xC6C7, Send(full, 1, 3, 301, 100).GetRegisters()[99]);
+        }
+
+        [Fact]
+        public void ClosedLink_WorksAgainAfterInit()
+        {
+            foreach (bool tcp in new[] { true, false })
+            {
+                var link = Link(tcp, req => tcp ? Tcp(req, req[6], 3, 2, 0, 9) : Rtu(1, 3, 2, 0, 9), out var conn);
+                link.Close();
+                Assert.True(link.Init(conn));
+                Assert.Equal(9, Send(link, 1, 3, 204, 1).GetRegisters()[0]);
+            }
+        }
+
+        [Fact]
+        public void TcpConnection_DiscardsPendingBytes_AndReportsAClosedPeer()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var conn = new TcpConnection("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+            try
+            {
+                conn.Open();
+                using (var peer = listener.AcceptSocket())
+                {
+                    peer.Send(new byte[] { 1, 2, 3 });
+                    Assert.NotNull(Stands.Until(() => conn.BytesToRead == 3 ? "" : null, 5));
+                    conn.DiscardInBuffer();
+                    Assert.Equal(0, conn.BytesToRead);
+                    peer.Send(new byte[] { 7 });
+                }
+                Assert.Equal(7, conn.ReadByte());
+                Assert.Throws<System.IO.IOException>(() => conn.ReadByte());
+            }
+            finally
+            {
+                conn.Close();
+                listener.Stop();
+            }
         }
 
         [Fact]
@@ -75,21 +118,26 @@ namespace IntegrationSuite.Tests
         }
 
         [Fact]
-        public void NoValidReply_TimesOut_ReportingTransactionIdMismatchAndCrcError()
+        public void NoValidReply_TimesOut_ReportingCrcError_LateTcpReplyIsDropped()
         {
             var errors = new List<string>();
             var silent = Link(true, req => null, out _);
-            var wrongId = Link(true, req => Tcp(new[] { (byte)~req[0], req[1] }, req[6], 3, 2, 0, 1), out _);
             var badCrc = Link(false, req => Rtu(1, 3, 2, 0, 1).Select((b, i) => i == 5 ? (byte)~b : b).ToArray(), out _);
-            wrongId.ExceptionOccured += ex => errors.Add(ex.Message);
             badCrc.ExceptionOccured += ex => errors.Add(ex.Message);
 
-            foreach (var link in new[] { silent, wrongId, badCrc })
+            foreach (var link in new[] { silent, badCrc })
             {
                 Assert.Equal("Modbus response timed out", Assert.Throws<Exception>(() => Send(link, 1, 3, 204, 1)).Message);
             }
-            Assert.Contains(errors, e => e.StartsWith("Modbus transaction ID mismatch"));
             Assert.Contains(errors, e => e.StartsWith("Modbus CRC error"));
+
+            // A late reply to an earlier request (another transaction ID, even of another unit)
+            // comes before this request's reply: it is dropped and the link stays up.
+            var late = Link(true, req => Tcp(new[] { (byte)~req[0], req[1] }, 9, 3, 2, 0, 1).Concat(Tcp(req, req[6], 3, 2, 0, 5)).ToArray(), out _);
+            late.ExceptionOccured += ex => errors.Add(ex.Message);
+            Assert.Equal(5, Send(late, 1, 3, 204, 1).GetRegisters()[0]);
+            Assert.Equal(5, Send(late, 1, 3, 204, 1).GetRegisters()[0]);
+            Assert.Single(errors);
         }
 
         private IModbusTransceiver Link(bool tcp, Func<byte[], byte[]> respond, out MemoryConnection conn)

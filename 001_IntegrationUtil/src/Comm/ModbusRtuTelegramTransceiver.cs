@@ -49,8 +49,9 @@ namespace IntegrationUtil.Comm
             if(base.Init(connection))
             {
                 // Parser and pending flags are reset before the new worker starts, so it never
-                // sees state from an earlier connection.
+                // sees state from an earlier connection, and a Close before it no longer stops it.
                 ReInit();
+                mShutdown = false;
                 mWorkerThread = new Thread(RealWorkerThreadFunc);
                 mWorkerThread.Start();
                 mValid = true;
@@ -82,8 +83,7 @@ namespace IntegrationUtil.Comm
             finally
             {
                 mValid = false;
-                // mShutdown stays true after Close, so a later Init starts a worker whose loop
-                // exits at once.
+                // Ends the worker loop; a later Init clears it again for its new worker.
                 mShutdown = true;
             }
         }
@@ -260,8 +260,8 @@ namespace IntegrationUtil.Comm
                 }
             }
 
-            // Unlike the TCP transceiver, all waiting bytes are consumed in one pass: at one byte
-            // per 10 ms a 40-register reply (85 bytes) would take most of a 1 s timeout.
+            // All waiting bytes are consumed in one pass: at one byte per 10 ms a 40-register
+            // reply (85 bytes) would take most of a 1 s timeout.
             while(0 < mConnection.BytesToRead)
             {
                 byte readByte = mConnection.ReadByte();

@@ -55,8 +55,9 @@ namespace IntegrationUtil.Comm
             if(base.Init(connection))
             {
                 // Parser and pending flags are reset before the new worker starts, so it never
-                // sees state from an earlier connection.
+                // sees state from an earlier connection, and a Close before it no longer stops it.
                 ReInit();
+                mShutdown = false;
                 mWorkerThread = new Thread(RealWorkerThreadFunc);
                 mWorkerThread.Start();
                 mValid = true;
@@ -88,8 +89,7 @@ namespace IntegrationUtil.Comm
             finally
             {
                 mValid = false;
-                // mShutdown stays true after Close, so a later Init starts a worker whose loop
-                // exits at once.
+                // Ends the worker loop; a later Init clears it again for its new worker.
                 mShutdown = true;
             }
         }
@@ -131,7 +131,7 @@ namespace IntegrationUtil.Comm
                     mConnection.Open();
                 }
 
-                // Polling every 10 ms processes at most one received byte per pass.
+                // Polling every 10 ms; each pass takes all bytes received by then.
                 while(Thread.CurrentThread.IsAlive && !mShutdown)
                 {
                     RealWorkerThreadFuncInnerLoop();
@@ -155,14 +155,14 @@ namespace IntegrationUtil.Comm
 
         /// <summary>
         /// One polling step: send a pending request if none is in flight, expire the wait on
-        /// timeout, then consume at most one received byte.
+        /// timeout, then consume all received bytes.
         /// </summary>
         protected void RealWorkerThreadFuncInnerLoop()
         {
             if ((mOutgoingTelegramPending) && !mWaitingForReply)
             {
                 mStartTick = DateTime.Now.Ticks;
-                byte lengthToSend = 0;
+                int lengthToSend = 0;
                 byte[] sendBuf = new byte[300];
                 // Requests over 123 registers are not sent. They fall through with lengthToSend 0,
                 // and the wait ends on the next timeout check.
@@ -200,8 +200,8 @@ namespace IntegrationUtil.Comm
                         mDestOfOutgoingTelegram = mOutgoingTelegram.GetUnitId();
                         // The count covers unit ID, function code, start (2), quantity (2) and
                         // byte count (1), plus 2 bytes per register. For example, 10 registers
-                        // give 7 + 20 = 27, and 123 registers give 253, which still fits in a
-                        // byte.
+                        // give 7 + 20 = 27, and 123 registers give 253, which still fits in the
+                        // length field's low byte.
                         byte numberOfBytes = (byte)( 7 + mOutgoingTelegram.GetNumberOfRegisters() * 2);
 
                         sendBuf[0] = (byte)(mTransactionId >> 8);
@@ -225,7 +225,7 @@ namespace IntegrationUtil.Comm
                         }
                         // 6 adds the transaction ID, protocol ID and length fields that precede
                         // the counted bytes.
-                        lengthToSend = (byte)( 6 + numberOfBytes);
+                        lengthToSend = 6 + numberOfBytes;
                         break;
                       default :
                         lengthToSend = 0;
@@ -271,13 +271,14 @@ namespace IntegrationUtil.Comm
                 }
             }
 
-            if(0 < mConnection.BytesToRead)
+            // All waiting bytes are consumed in one pass: at one byte per 10 ms a 100-register
+            // reply (209 bytes) would outlast the timeout.
+            while(0 < mConnection.BytesToRead)
             {
                 byte readByte = mConnection.ReadByte();
                 switch (mState)
                 {
-                  // While no request is outstanding, received bytes are read and dropped one per
-                  // pass.
+                  // While no request is outstanding, received bytes are read and dropped.
                   case State.STATE_DUMMY :
                       break;
                   case State.STATE_READ_NEXT_TELEGRAM :
@@ -291,23 +292,22 @@ namespace IntegrationUtil.Comm
                     // and unit ID (1). Its fields are checked only once all 7 bytes are in.
                     if(7 == mIncomingIndex)
                     {
-                        // All four checks throw, which ends the worker through its general catch
-                        // and closes the connection.
+                        // The three checks throw, which ends the worker through its general catch
+                        // and closes the connection. A telegram with another transaction ID is a
+                        // late reply to an earlier request, e.g. one that timed out: it is read to
+                        // its end and dropped in STATE_READ_PDU, and the wait goes on.
                         Int32 transactionId = ((mIncomingTelegramBuffer[0] << 8) | mIncomingTelegramBuffer[1]);
                         Int32 protocolId = ((mIncomingTelegramBuffer[2] << 8) | mIncomingTelegramBuffer[3]);
                         Int32 lengthOfTheTelegram = ((mIncomingTelegramBuffer[4] << 8) | mIncomingTelegramBuffer[5]);
                         byte unitId = mIncomingTelegramBuffer[6];
-                        if(transactionId != mTransactionId)
-                        {
-                            throw new System.IO.IOException(String.Format("Modbus transaction ID mismatch. Received: {0} Expected: {1}", transactionId, mTransactionId));
-                        }
+                        bool isLateReply = (transactionId != mTransactionId);
 
                         if(protocolId != 0)
                         {
                             throw new System.IO.IOException(String.Format("Modbus protocol ID mismatch. Received: {0} Expected: 0", protocolId));
                         }
 
-                        if (unitId != mDestOfOutgoingTelegram)
+                        if (!isLateReply && (unitId != mDestOfOutgoingTelegram))
                         {
                             throw new System.IO.IOException(String.Format("Modbus unit ID mismatch. Received: {0} Expected: {1}", unitId, mDestOfOutgoingTelegram));
                         }
@@ -329,6 +329,13 @@ namespace IntegrationUtil.Comm
                     mIncomingTelegramBuffer[mIncomingIndex++] = readByte;
                     if(0 == --mBytesLeft)
                     {
+                        if(((mIncomingTelegramBuffer[0] << 8) | mIncomingTelegramBuffer[1]) != mTransactionId)
+                        {
+                            // A late reply is dropped, and the next telegram is parsed as usual.
+                            mState = State.STATE_READ_NEXT_TELEGRAM;
+                            break;
+                        }
+
                         byte unitId = mIncomingTelegramBuffer[6];
                         mFuncCode = mIncomingTelegramBuffer[7];
                         byte errCode = 0;
@@ -341,7 +348,7 @@ namespace IntegrationUtil.Comm
                             errCode = mIncomingTelegramBuffer[8];
                         }
 
-                        if(CommUtil.READ_HOLDING_REGISTERS == (mFuncCode & 0x3))
+                        if(CommUtil.READ_HOLDING_REGISTERS == (mFuncCode & 0x7F))  // also its exception reply
                         {
                             startRegister = 0;
                             // The byte count at index 8 counts bytes, and each register is 2

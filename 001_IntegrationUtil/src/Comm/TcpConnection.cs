@@ -55,8 +55,12 @@ namespace IntegrationUtil.Comm
 
         public void DiscardInBuffer()
         {
-            // A socket has no input buffer to flush; this only resets the one-byte read buffer.
+            // Bytes received but not yet read, e.g. a late reply, are read and dropped.
             mBuffer[0] = 0;
+            while (mSocket != null && mSocket.Available > 0)
+            {
+                mSocket.Receive(new byte[mSocket.Available]);
+            }
         }
 
         public void Write(byte[] buffer, int count)
@@ -83,7 +87,11 @@ namespace IntegrationUtil.Comm
         {
             if (mSocket != null)
             {
-                mSocket.Receive(mBuffer, 1, SocketFlags.None);
+                // Zero bytes means the remote side has closed the connection.
+                if (0 == mSocket.Receive(mBuffer, 1, SocketFlags.None))
+                {
+                    throw new System.IO.IOException("The remote side closed the connection.");
+                }
                 return mBuffer[0];
             }
             // Without a socket this returns 0xFF instead of throwing.
