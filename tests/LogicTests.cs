@@ -73,6 +73,36 @@ namespace IntegrationSuite.Tests
         }
 
         [Fact]
+        public void FailedPoll_StillReadsTheShutdownRequests()
+        {
+            // The stand-in answers unit 1 only, so the poll of unit 2 fails.
+            using (var rig = new Rig(extraStation: "ModBusAddress=2\n"))
+            {
+                Run(logic => Assert.Throws<Exception>(() => logic.TenSecondEvent()));
+                rig.Api.WaitFor("^GET /api/pump/shutdown 200", 5);
+            }
+        }
+
+        [Fact]
+        public void ValnetraMode_PollsTheStationsWithoutWebApi()
+        {
+            using (var rig = new Rig())
+            {
+                var logic = new Logic(ApplicationMode.ValnetraAccessDatabase);
+                try
+                {
+                    logic.ReInit();
+                    Assert.True(logic.TenSecondEvent());
+                    Assert.DoesNotContain(rig.Api.Lines, l => l.StartsWith("POST"));
+                }
+                finally
+                {
+                    logic.Stop();
+                }
+            }
+        }
+
+        [Fact]
         public void ToolShutdown_KeepsStationStopped_WithoutStartCommand()
         {
             using (var rig = new Rig(extraStation: "ManualShutdownByTool=True\n"))

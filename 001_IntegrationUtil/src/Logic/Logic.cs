@@ -302,7 +302,11 @@ namespace IntegrationUtil.Logic
                                 if (connection.IsConnected())
                                     UpdateStationData(connection, stationID, stationsData, ipcStationsData, activeFaults);
                                 else
-                                    errorMessage = "Modbus connection is not established.";
+                                {
+                                    if (errorMessage.Length > 0)
+                                        errorMessage += Environment.NewLine;
+                                    errorMessage += "Modbus connection is not established.";
+                                }
                             }
                             catch (Exception ex)
                             {
@@ -344,6 +348,12 @@ namespace IntegrationUtil.Logic
                 errorMessage = "Modbus connection is not established.";
             }
 
+            // Shutdown requests are read even when the poll failed, before its error is thrown.
+            if (mApplicationMode == ApplicationMode.ValnetraWebApi)
+            { // Independent of GENIbus/Modbus communication status
+                mWebApiLogic.CheckForShutdownRequests();
+            }
+
             // Errors are thrown only after all stations are processed and the web data has been
             // posted.
             if (errorMessage.Length > 0)
@@ -356,13 +366,6 @@ namespace IntegrationUtil.Logic
                     throw new Exception(errorMessage, modbusEx);
                 }
                 throw new Exception(errorMessage);
-            }
-
-            // Not reached when the poll threw, so shutdown requests are checked only after an
-            // error-free poll.
-            if (mApplicationMode == ApplicationMode.ValnetraWebApi)
-            { // Independent of GENIbus/Modbus communication status
-                mWebApiLogic.CheckForShutdownRequests();
             }
 
             return atLeastOneStationDataUpdated;
@@ -443,6 +446,9 @@ namespace IntegrationUtil.Logic
                         mWebApiLogic.PrepareStationData(stationsData, pumpingData);
                         mWebApiLogic.PrepareStationDataForIpc(stationsDataforIpc, pumpingData);
                         mWebApiLogic.PrepareActiveFaults(activeFaults, pumpingData);
+                        break;
+                    case ApplicationMode.ValnetraAccessDatabase: // Toro Mode
+                        // The data read is kept in the station cache; nothing is written out here.
                         break;
 
                     default:
