@@ -69,8 +69,7 @@ namespace IntegrationSuite.Tests
             Assert.Matches(@"^Installing service\.\.\.\nService error:The method or operation is not implemented\.$", Run("-install"));
             Assert.Matches(@"^Starting service\.\.\.\nService error:The method or operation is not implemented\.$", Run("-START"));
             Assert.Matches(@"^Service error:The method or operation is not implemented\.$", Run("/stop"));
-            // Uninstall reports its failure only by a return value that Main drops.
-            Assert.Equal("", Run("-u"));
+            Assert.Matches(@"^Service error:The service was not uninstalled\.$", Run("-u"));
         }
 
         [Fact]

@@ -233,7 +233,8 @@ namespace VallaTro.Service
                             break;
                         case "uninstall":
                         case "u":
-                            SelfInstaller.UninstallMe();
+                            if (!SelfInstaller.UninstallMe())
+                                Console.WriteLine("Service error:The service was not uninstalled.");
                             break;
                         case "start":
                             Console.WriteLine("Starting service...");
