@@ -8,6 +8,8 @@ using System.Threading;
 using System.Windows.Forms;
 using IntegrationUtil.Conf;
 using IntegrationUtil.Logic.IPC;
+using IntegrationUtil.Logic.WebAPI;
+using System.IO.MemoryMappedFiles;
 using IntegrationUtil.Logic.Utilities;
 using Microsoft.Win32;
 using PelmeFen.Gui;
@@ -373,19 +375,59 @@ namespace IntegrationSuite.Tests
         }
 
         /// <summary>
-        /// The close handler reads the service state before its save and start/stop prompts; under
-        /// Mono that read throws and is caught, so the form closes without prompting or saving.
+        /// With the service not available (as under Mono) closing offers the save prompt alone; an
+        /// error on the way, such as invalid station data, is shown and the user may stay. (After
+        /// saving, Mono's missing WMI is such an error.)
         /// </summary>
         [Fact]
-        public void Close_WithoutServiceState_ClosesWithoutPromptOrSave()
+        public void Close_OffersToSave_StaysOpenOnInvalidStationData()
         {
             using (var tool = new Tool(Stands.Settings(1502, "", 8090, "t")))
             {
-                string before = File.ReadAllText(tool.Ini);
+                string caption = null;
+                tool.Get<TextBox>("tbName").Text = "";
+                Assert.True(tool.Answer(() => tool.Form.Close(), dialog => { caption = dialog.Text; dialog.DialogResult = DialogResult.No; }), "no prompt");
+                Assert.Equal("Close?", caption);
+                Assert.False(tool.Form.IsDisposed);
+
                 tool.Get<TextBox>("tbName").Text = "Changed";
-                Assert.False(tool.Answer(() => tool.Form.Close(), dialog => dialog.DialogResult = DialogResult.Cancel), "a prompt was shown");
-                Assert.True(tool.Form.IsDisposed);
-                Assert.Equal(before, File.ReadAllText(tool.Ini));
+                Assert.True(tool.Answer(() => tool.Form.Close(), dialog => { caption = dialog.Text; dialog.DialogResult = DialogResult.Yes; }), "no prompt");
+                Assert.Equal("Save settings?", caption);
+                Assert.Contains("Name=Changed", File.ReadAllText(tool.Ini));
+            }
+        }
+
+        /// <summary>
+        /// After a failed IPC read the view shows the same data again when it comes back.
+        /// </summary>
+        [Fact]
+        public void LatestDataView_RedrawsTheSameDataAfterAFailedRead()
+        {
+            using (var tool = new Tool(Stands.Settings(1502, "", 8090, "t")))
+            {
+                var stations = new IpcStationsData();
+                stations.Stations.Add(new IpcStationsData.PumpStation { PumpStationId = "01" });
+                var faults = new ActiveFaults();
+                faults.Faults.Add(new ActiveFaults.FaultEntry { PumpId = "01" });
+                foreach (string garbage in new[] { null, "x", null })
+                {
+                    if (garbage == null)
+                    {
+                        IpcSender.GetInstance().WriteStationsData(stations);
+                        IpcSender.GetInstance().WriteActiveFaults(faults);
+                    }
+                    else
+                    {
+                        foreach (string name in new[] { @"Global\StationsData", @"Global\ActiveFaults" })
+                            using (var map = MemoryMappedFile.CreateOrOpen(name, 512000))
+                            using (var writer = new StreamWriter(map.CreateViewStream()))
+                                writer.WriteLine(garbage);
+                    }
+                    tool.Call("UpdateStationDataLog");
+                    tool.Call("UpdateActiveFaultsLog");
+                }
+                Assert.Contains("ID\t01", tool.Get<RichTextBox>("rtbStationsData").Text);
+                Assert.Contains("Station ID\t01", tool.Get<RichTextBox>("rtbActiveFaults").Text);
             }
         }
 
@@ -495,7 +537,14 @@ namespace IntegrationSuite.Tests
                 {
                     if (!Form.IsDisposed)
                     {
-                        Form.Close();
+                        // A prompt on close is answered so that the form closes without saving.
+                        using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                        {
+                            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()
+                                .ForEach(f => f.DialogResult = f.Text == "Close?" ? DialogResult.Yes : DialogResult.No);
+                            timer.Start();
+                            Form.Close();
+                        }
                         Form.Dispose();
                     }
                 }

@@ -186,8 +186,10 @@ namespace PelmeFen.Gui
             {
                 // StartPending counts as running here, so a service that is still starting gets
                 // the stop prompt rather than the start prompt.
-                bool isServiceStopped = 
-                    mServiceController.Status != ServiceControllerStatus.StartPending
+                // An unavailable service gets neither prompt, and its state is not read.
+                bool isServiceAvailable = !serviceState.Text.Equals(ServiceNotAvailable);
+                bool isServiceStopped = isServiceAvailable
+                 && mServiceController.Status != ServiceControllerStatus.StartPending
                  && mServiceController.Status != ServiceControllerStatus.Running;
                 DialogResult answer;
 
@@ -234,7 +236,7 @@ namespace PelmeFen.Gui
                         return;
                     }
                 }
-                else
+                else if (isServiceAvailable)
                 {
                     answer = MessageBox.Show(
                         this, 
@@ -267,7 +269,14 @@ namespace PelmeFen.Gui
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                // E.g. invalid station data: the user decides whether to close all the same.
+                e.Cancel = DialogResult.Yes != MessageBox.Show(
+                    this,
+                    ex.Message + Environment.NewLine + "Close anyway? Settings that are not saved are lost.",
+                    "Close?",
+                    MessageBoxButtons.YesNo,
+                    MessageBoxIcon.Warning,
+                    MessageBoxDefaultButton.Button2);
             }
             finally
             {
@@ -336,6 +345,7 @@ namespace PelmeFen.Gui
             {
                 this.rtbStationsData.Text = $"ERROR: {ex.Message}";
                 this.rtbActiveFaults.Text = string.Empty;
+                this.rtbStationsData.Tag = this.rtbActiveFaults.Tag = null;
             }
         }
 
@@ -694,6 +704,7 @@ namespace PelmeFen.Gui
                     statusMessage.Text = "";
                     this.rtbStationsData.Text = string.Empty; // Remove content to indicate that the log is not updated anymore
                     this.rtbActiveFaults.Text = string.Empty; // Remove content to indicate that the log is not updated anymore
+                    this.rtbStationsData.Tag = this.rtbActiveFaults.Tag = null;
                 }
             }
             catch (Exception ex)
@@ -1875,11 +1886,13 @@ namespace PelmeFen.Gui
                 else
                 {
                     this.rtbStationsData.Text = this.NoStationData;
+                    this.rtbStationsData.Tag = null;
                 }
             }
             else
             {
                 rtbStationsData.Text = ElevatedRightsIsRequired;
+                rtbStationsData.Tag = null;
             }
         }
 
@@ -1961,9 +1974,10 @@ namespace PelmeFen.Gui
             }
             else
             {
-                // A failed read shows "N/A" and does not update Tag. The next successful read
-                // therefore always redraws.
+                // A failed read shows "N/A" and clears Tag, so the next successful read always
+                // redraws.
                 this.rtbActiveFaults.Text = "N/A";
+                this.rtbActiveFaults.Tag = null;
             }
         }
 

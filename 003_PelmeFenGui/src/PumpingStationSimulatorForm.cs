@@ -133,7 +133,8 @@ namespace PelmeFen.Gui
             SimulatedPumpingData data = SimulatedPumpingData.Instance;
 
             // Parsed with the current culture, which matches the String.Format output on load.
-            // Text that does not parse stores 0.0 with no message.
+            // A blank box, as shown with no station configured, keeps the stored value; other
+            // text that does not parse stores 0.0 with no message.
             if (Double.TryParse(txtFlow.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out double flow))
             {
                 if (labelFlowRateUnit.Tag is FlowUnitType)
@@ -145,7 +146,7 @@ namespace PelmeFen.Gui
                     data.FlowInM3ph = flow;
                 }
             }
-            else
+            else if (txtFlow.Text.Length > 0)
             {
                 data.FlowInM3ph = 0.0;   
             }
@@ -161,7 +162,7 @@ namespace PelmeFen.Gui
                     data.PressureInBar = pressure;
                 }
             }
-            else
+            else if (txtPressure.Text.Length > 0)
             {
                 data.PressureInBar = 0.0;
             }
@@ -177,7 +178,7 @@ namespace PelmeFen.Gui
                     data.PressureSetpointInPsi = pressureSetpoint;
                 }
             }
-            else
+            else if (txtPressureSetpoint.Text.Length > 0)
             {
                 data.PressureSetpointInPsi = 0.0;
             }
