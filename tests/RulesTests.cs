@@ -185,8 +185,8 @@ namespace IntegrationSuite.Tests
         [Fact]
         public void Warning_CountsAsFaultOnlyWhenIncludedAndNoFault()
         {
-            var data = Convert(Station("01"), 0, 210, 0, 0, 0);
-            Assert.Equal((210, 2), (data.StationFaults, data.SystemFaults));
+            var data = Convert(Station("01"), 0, 210, 0, 0, 0); // not a pump warning
+            Assert.Equal((210, 0), (data.StationFaults, data.SystemFaults));
             Convert(data, 211, 210, 0, 0, 0);
             Assert.Equal((211, 1), (data.StationFaults, data.SystemFaults));
             Settings.Set(Cfg.GeneralCfg.IncludeWarningsAsFault, "False");

@@ -35,16 +35,18 @@ namespace IntegrationUtil.Logic
         {
             // The service name is quoted into the WMI object path, so it must match the installed
             // service name exactly.
-            ManagementObject mng = new ManagementObject(new ManagementPath(String.Format("Win32_Service.Name='{0}'", _serviceName)));
-            var targetMethodName = automaticStartEnabled ? "Automatic" : "Manual";
+            using (ManagementObject mng = new ManagementObject(new ManagementPath(String.Format("Win32_Service.Name='{0}'", _serviceName))))
+            {
+                var targetMethodName = automaticStartEnabled ? "Automatic" : "Manual";
 
-            // get the service start mode
+                // get the service start mode
                 var serviceStartMode = mng["StartMode"].ToString();
 
-            // Only changes the start mode when it differs, so repeated calls leave an already
-            // matching service untouched.
-            if (!serviceStartMode.Equals(targetMethodName, StringComparison.OrdinalIgnoreCase))
-                mng.InvokeMethod("ChangeStartMode", new object[] { targetMethodName });
+                // Only changes the start mode when it differs, so repeated calls leave an already
+                // matching service untouched. The service reports "Auto" for "Automatic".
+                if (!targetMethodName.StartsWith(serviceStartMode, StringComparison.OrdinalIgnoreCase))
+                    mng.InvokeMethod("ChangeStartMode", new object[] { targetMethodName });
+            }
         }
     }
 }

@@ -22,18 +22,23 @@ namespace IntegrationUtil.Logic.PumpStation
 		{
 			int stationFaultCodes = mpcData.FaultCode;
 			int stationWarningCodes = mpcData.WarningCode;
+			bool isWarningAsFault = false;
 		    // In Toro mode, a warning stands in for the station fault only when no fault is
 		    // present, so a real fault code is never overwritten by a warning.
 		    if (configurationMode == ConfigurationMode.Valnetra && stationFaultCodes == 0 && Cfg.Valnetra().IncludeWarningsAsFault)
 		    {
 		        stationFaultCodes = stationWarningCodes;
+		        isWarningAsFault = true;
 		    }
             
 			data.StationFaults = stationFaultCodes;
 			int systemFaultCodes;
 			// The station code is mapped before the pump loop because the loop ORs pump faults
-			// (bit 32) into the mapped value.
-			ConvertStationFaultsToSystemFaults(stationFaultCodes, out systemFaultCodes);
+			// (bit 32) into the mapped value. A warning is mapped with the warning table.
+			if (isWarningAsFault)
+				ConvertStationWarningToSystemFault(stationFaultCodes, out systemFaultCodes);
+			else
+				ConvertStationFaultsToSystemFaults(stationFaultCodes, out systemFaultCodes);
 
 			//set status of pumps in Pumping Station-data: "On", "Stand By" or "Fault"
 			BitArray pumpsPresent = mpcData.PumpsPresent;

@@ -46,6 +46,7 @@ namespace IntegrationUtil.Logic.Utilities
                         // earlier entry instead of throwing.
                         ports[port] = localPort;
                     }
+                    rk.Close();
                 }
 
                 for (int i = 0; i < ports.Keys.Count; i++)
@@ -67,7 +68,9 @@ namespace IntegrationUtil.Logic.Utilities
         {
             public int Compare(string x, string y)
             {
-                return GetValue(x).CompareTo(GetValue(y));
+                // Equal numbers, e.g. of names without one, are ordered by name, so no port is lost.
+                int result = GetValue(x).CompareTo(GetValue(y));
+                return (result != 0) ? result : string.CompareOrdinal(x, y);
             }
 
             private int GetValue(string port)
@@ -75,13 +78,13 @@ namespace IntegrationUtil.Logic.Utilities
                 int ret = -1;
                 if (port.Contains(":"))
                 {
-                    // Text after a colon is ignored. Names that are not numeric after the prefix
-                    // make int.Parse throw, and that exception is caught by the caller.
-                    ret = int.Parse(port.Substring(3, port.IndexOf(":") - 3));
+                    // Text after a colon is ignored.
+                    port = port.Substring(0, port.IndexOf(":"));
                 }
-                else
+                // Names that are not numeric after the prefix give -1.
+                if (port.Length <= 3 || !int.TryParse(port.Substring(3), out ret))
                 {
-                    ret = int.Parse(port.Substring(3));
+                    ret = -1;
                 }
                 return ret;
             }

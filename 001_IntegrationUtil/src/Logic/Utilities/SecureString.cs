@@ -47,9 +47,14 @@ namespace IntegrationUtil.Logic.Utilities
                 using (var cryptoStream = new CryptoStream(memoryStream, tripleDesCryptoServiceProvider.CreateDecryptor(key, iv), CryptoStreamMode.Read))
                 {
                     // Plaintext is never longer than the ciphertext, so a buffer of that size is
-                    // enough. A single Read is relied on to return all of it.
+                    // enough. Reads go on until the stream ends, as one may return only a part.
                     var decrypted = new byte[encrypted.Length];
-                    var count = cryptoStream.Read(decrypted, 0, decrypted.Length);
+                    var count = 0;
+                    int read;
+                    while ((read = cryptoStream.Read(decrypted, count, decrypted.Length - count)) > 0)
+                    {
+                        count += read;
+                    }
                     var decryptedString = Encoding.ASCII.GetString(decrypted, 0, count);
                     cryptoStream.Close();
                     return decryptedString;

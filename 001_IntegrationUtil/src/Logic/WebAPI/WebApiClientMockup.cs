@@ -60,8 +60,10 @@ namespace IntegrationUtil.Logic.WebAPI
                new List<IrrigationProfile.IrrigationProfileEntry>();
             // Formatting the current date and parsing it back strips the time of day, giving
             // today's midnight.
-            DateTime startDateTime = DateTime.ParseExact(DateTime.Now.ToString("yyyy'-'MM'-'dd 00':'00':'00"), "yyyy'-'MM'-'dd HH':'mm':'ss", CultureInfo.InvariantCulture);
-            DateTime endDateTime = DateTime.ParseExact(DateTime.Now.ToString("yyyy'-'MM'-'dd 23':'59':'00"), "yyyy'-'MM'-'dd HH':'mm':'ss", CultureInfo.InvariantCulture);
+            // The clock is read once, so both ends fall on the same day.
+            DateTime now = DateTime.Now;
+            DateTime startDateTime = DateTime.ParseExact(now.ToString("yyyy'-'MM'-'dd 00':'00':'00"), "yyyy'-'MM'-'dd HH':'mm':'ss", CultureInfo.InvariantCulture);
+            DateTime endDateTime = DateTime.ParseExact(now.ToString("yyyy'-'MM'-'dd 23':'59':'00"), "yyyy'-'MM'-'dd HH':'mm':'ss", CultureInfo.InvariantCulture);
             for (DateTime date = startDateTime; date <= endDateTime; date = date.AddMinutes(1)) {
                 IrrigationProfile.IrrigationProfileEntry entry = new IrrigationProfile.IrrigationProfileEntry();
                 entry.FormattedTimeStamp = date.ToString("MM'/'dd'/'yyyy HH':'mm':'00");

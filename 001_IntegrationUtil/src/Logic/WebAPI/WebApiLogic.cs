@@ -422,9 +422,9 @@ namespace IntegrationUtil.Logic.WebAPI
 
             if (profile != null)
             {
-                // Picks the newest entry that has already started, using local time rather than
-                // the offset-corrected clock. Returns null if every entry is in the future.
-                return profile.ProfileEntries.OrderByDescending(x => x.TimeStamp).FirstOrDefault(x => x.TimeStamp < DateTime.Now);
+                // Picks the newest entry that has already started by the offset-corrected clock.
+                // Returns null if every entry is in the future.
+                return profile.ProfileEntries.OrderByDescending(x => x.TimeStamp).FirstOrDefault(x => x.TimeStamp < DateTime.Now.Add(_clockOffset));
             }
 
             return null;

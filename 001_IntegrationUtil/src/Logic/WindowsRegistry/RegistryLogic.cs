@@ -126,6 +126,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
             // 1 - the communication between supervisor and PLC is established - 0 otherwise
             keyControl.SetValue("AvailableCapacityFromPLC", 1, RegistryValueKind.DWord); //Optional field
             keyControl.Close();
+            keyPumpWatch.Close();
         }
 
         public bool TryReadStationControl(PumpingData data, out bool stopPumpStation)
@@ -135,6 +136,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
 
             var value = keyControl.GetValue("Station Stop", "");
             keyControl.Close();
+            keyPumpWatch.Close();
 
             const string STOP_ON = "1";
             const string STOP_OFF = "0";
@@ -163,6 +165,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
             // It is called “AvailableCapacityFromPLC” and when it gets 1 (DWORD = 1) it indicates the communication between supervisor and PLC is established (0 otherwise)
             keyControl.SetValue("AvailableCapacityFromPLC", 0, RegistryValueKind.DWord); //Optional field
             keyControl.Close();
+            keyPumpWatch.Close();
         }
 
         public void UpdateStationStopValue(string stationId, string val)
@@ -172,6 +175,7 @@ namespace IntegrationUtil.Logic.WindowsRegistry
             var control = key.CreateSubKey("Control");
             control.SetValue("Station Stop", val);
             control.Close();
+            key.Close();
         }
 
         public bool IsDemoDataAvailable()
