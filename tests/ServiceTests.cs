@@ -30,6 +30,22 @@ namespace IntegrationSuite.Tests
             }
         }
 
+        /// <summary>
+        /// A poll of unit 2 (the stand-in answers unit 1 only) outlasts the 1 s tick; the next
+        /// tick must not run a poll of its own meanwhile, which would log a success.
+        /// </summary>
+        [Fact]
+        public void Service_SlowFailingPoll_IsNotOverlappedByTheNextTick()
+        {
+            using (new Rig(extraStation: "ModBusAddress=2\n"))
+            using (var service = new ServiceRun())
+            {
+                Assert.NotNull(Stands.Until(() => service.EventLog().Contains("Periodic update failed.") ? "" : null, 30));
+                System.Threading.Thread.Sleep(4000);
+                Assert.DoesNotContain("Periodic update started.", service.EventLog());
+            }
+        }
+
         [Fact]
         public void Service_ReloadsSettingsWhenTheFileChanges()
         {
