@@ -1696,7 +1696,8 @@ namespace PelmeFen.Gui
                     bool isServiceRunning   = mServiceController.Status == ServiceControllerStatus.StartPending
                                            || mServiceController.Status == ServiceControllerStatus.Running;
                     bool isServiceWebCom    = cfg.IsModbusTcpEnabled()                            ;
-                    bool isServiceCtrlByBus = cfg.IsNoStationInManualShutdownByServiceTool()      ;
+                    // No station but the selected one, which is released below, is still held.
+                    bool isServiceCtrlByBus = cfg.GetStationIds().TrueForAll(id => id == selectedPS.Id || !cfg.IsStationInManualShutdownByServiceTool(id));
                     bool restartService     = false                                               ;
 
                     if ((!isServiceRunning) && (!isServiceWebCom) && isServiceCtrlByBus)
