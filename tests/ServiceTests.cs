@@ -32,16 +32,18 @@ namespace IntegrationSuite.Tests
 
         /// <summary>
         /// A poll of unit 2 (the stand-in answers unit 1 only) outlasts the 1 s tick; the next
-        /// tick must not run a poll of its own meanwhile, which would log a success.
+        /// tick must not run a poll of its own meanwhile, which would log a success. The failed
+        /// poll does not put off the hourly read due on the same tick.
         /// </summary>
         [Fact]
-        public void Service_SlowFailingPoll_IsNotOverlappedByTheNextTick()
+        public void Service_SlowFailingPoll_NeitherOverlapsNorPutsOffTheHourlyRead()
         {
-            using (new Rig(extraStation: "ModBusAddress=2\n"))
+            using (var rig = new Rig(extraStation: "ModBusAddress=2\n"))
             using (var service = new ServiceRun())
             {
                 Assert.NotNull(Stands.Until(() => service.EventLog().Contains("Periodic update failed.") ? "" : null, 30));
-                System.Threading.Thread.Sleep(4000);
+                rig.Api.WaitFor("^GET /api/pump/lynxdatetimenow 200", 5);
+                System.Threading.Thread.Sleep(3000);
                 Assert.DoesNotContain("Periodic update started.", service.EventLog());
             }
         }

@@ -139,6 +139,9 @@ namespace VallaTro.Service
         {
             if (!System.Threading.Monitor.TryEnter(mTickLock))
                 return;
+            // The hourly event stays due until a tick reaches it, so a failed reload or poll
+            // before it does not put it off for another hour.
+            bool isHourlyEventReached = false;
             try
             {
                 if (mReloadSettings)
@@ -159,6 +162,7 @@ namespace VallaTro.Service
                 }
                 if (m_hourlyEventCounter <= 1)
                 {
+                    isHourlyEventReached = true;
                     mLogic.OneHourEvent();
                 }
 
@@ -187,7 +191,10 @@ namespace VallaTro.Service
                     m_tenSecondEventCounter--;
 
                 if (m_hourlyEventCounter <= 1)
-                    m_hourlyEventCounter = HourlyEventCounterStartValue;
+                {
+                    if (isHourlyEventReached)
+                        m_hourlyEventCounter = HourlyEventCounterStartValue;
+                }
                 else
                     m_hourlyEventCounter--;
                 System.Threading.Monitor.Exit(mTickLock);
