@@ -1696,8 +1696,8 @@ namespace PelmeFen.Gui
                     bool isServiceRunning   = mServiceController.Status == ServiceControllerStatus.StartPending
                                            || mServiceController.Status == ServiceControllerStatus.Running;
                     bool isServiceWebCom    = cfg.IsModbusTcpEnabled()                            ;
-                    // No station but the selected one, which is released below, is still held.
-                    bool isServiceCtrlByBus = cfg.GetStationIds().TrueForAll(id => id == selectedPS.Id || !cfg.IsStationInManualShutdownByServiceTool(id));
+                    // The selected station is released below, so only the others count.
+                    bool isServiceCtrlByBus = cfg.IsNoStationInManualShutdownByServiceTool(selectedPS.Id);
                     bool restartService     = false                                               ;
 
                     if ((!isServiceRunning) && (!isServiceWebCom) && isServiceCtrlByBus)

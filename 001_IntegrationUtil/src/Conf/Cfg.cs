@@ -259,7 +259,10 @@ namespace IntegrationUtil.Conf
 
         public bool IsStationInManualShutdownByServiceTool(PumpStationID stationId) { return GetBool(Get(stationId, StationCfg.ManualShutdownByTool, "")); }
 
-        public bool IsNoStationInManualShutdownByServiceTool() { return !GetStationIds().Any(IsStationInManualShutdownByServiceTool); }
+        /// <summary>
+        /// True when no station, leaving out the one given (if any), is held by the tool.
+        /// </summary>
+        public bool IsNoStationInManualShutdownByServiceTool(PumpStationID except = null) { return !GetStationIds().Any(id => id != except && IsStationInManualShutdownByServiceTool(id)); }
 
         /// <summary>
         /// Anything but "True" (in any case) is false.
