@@ -77,7 +77,7 @@ namespace IntegrationSuite.Tests
         {
             string Run(string option)
             {
-                using (var run = new Started(Stands.Exe("002_VallaTro", "VallaTro"), option, Stands.MonoEnv()))
+                using (var run = new Started(Stands.Exe("VallaTro", "VallaTro"), option, Stands.MonoEnv()))
                 {
                     Assert.NotNull(Stands.Until(() => run.HasExited ? "" : null, 30));
                     System.Threading.Thread.Sleep(200);
@@ -95,7 +95,7 @@ namespace IntegrationSuite.Tests
         {
             // The stand-in answers unit 1 only, so every poll of unit 2 times out.
             using (var rig = new Rig(extraStation: "ModBusAddress=2\n"))
-            using (var harness = new Started(Stands.Exe("002_VallaTro/Console", "VallaTroConsole"), "", Stands.MonoEnv()))
+            using (var harness = new Started(Stands.Exe("VallaTro/Console", "VallaTroConsole"), "", Stands.MonoEnv()))
             {
                 Assert.NotNull(Stands.Until(() => Regex.Matches(harness.Output, "Failed to handle station ID = 01\\.\nModbus response timed out").Count >= 2 ? "" : null, 30));
                 Assert.False(harness.HasExited, harness.Output);
@@ -163,7 +163,7 @@ namespace IntegrationSuite.Tests
             mLock = Path.Combine(mEventLog, "service.lock");
             var env = Stands.MonoEnv();
             env["MONO_EVENTLOG_TYPE"] = "local:" + mEventLog;
-            mLauncher = new Started(null, $"--debug -l:{mLock} \"{Stands.Exe("002_VallaTro", "VallaTro")}\"", env, "mono-service");
+            mLauncher = new Started(null, $"--debug -l:{mLock} \"{Stands.Exe("VallaTro", "VallaTro")}\"", env, "mono-service");
         }
 
         public string EventLog()

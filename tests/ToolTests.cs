@@ -18,7 +18,7 @@ using Xunit;
 namespace IntegrationSuite.Tests
 {
     /// <summary>
-    /// One test per job of the tool 003_PelmeFenGui, driven in-process through its own controls and
+    /// One test per job of the tool PelmeFenGui, driven in-process through its own controls and
     /// handlers. Under Mono the service controller and WMI throw NotImplementedException; tests of
     /// the jobs that reach them check how far the tool's own code goes.
     /// </summary>
