@@ -313,7 +313,7 @@ namespace IntegrationUtil.Comm
                         }
 
                         // Length covers unit ID and at least a function code, and the whole telegram must fit the buffer
-                        if ((lengthOfTheTelegram < 2) || (6 + lengthOfTheTelegram > Math.Min(mIncomingTelegramBuffer.Length, (Int32)byte.MaxValue)))
+                        if ((lengthOfTheTelegram < 2) || (6 + lengthOfTheTelegram > Math.Min(mIncomingTelegramBuffer.Length, byte.MaxValue)))
                         {
                             throw new System.IO.IOException(String.Format("Modbus telegram length out of range. Received: {0}", lengthOfTheTelegram));
                         }

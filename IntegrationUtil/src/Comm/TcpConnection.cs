@@ -95,7 +95,7 @@ namespace IntegrationUtil.Comm
                 return mBuffer[0];
             }
             // Without a socket this returns 0xFF instead of throwing.
-            return (byte)0xFF;
+            return 0xFF;
         }
     }
 }
