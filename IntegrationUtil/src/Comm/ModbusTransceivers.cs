@@ -321,7 +321,7 @@ namespace IntegrationUtil.Comm
                         // The length field counts the unit ID, which is already stored at index 6,
                         // so only the rest remains to be read. For example, a length of 6 leaves 5
                         // PDU bytes, giving a 12-byte telegram.
-                        mBytesLeft = (UInt16)(lengthOfTheTelegram - 1); // Since lengtOfTheTelegram-value includes also unitId
+                        mBytesLeft = (UInt16)(lengthOfTheTelegram - 1); // Since lengthOfTheTelegram-value includes also unitId
                         mState = State.STATE_READ_PDU;
                     }
                     break;
