@@ -103,7 +103,7 @@ namespace IntegrationUtil.Logic.PumpStation
                 }
                 transceiver.TimeoutValueInMs = TimeoutInMs;
                 transceiver.Init(mConnection);
-                var tgm = new RegisterProtocolTelegram((byte)mModbusUnitId, (byte)3, 204, 1);
+                var tgm = new RegisterProtocolTelegram((byte)mModbusUnitId, CommUtil.READ_HOLDING_REGISTERS, (ushort)MpcModbusAddress.FaultCode, 1);
                 var tgmResponse = transceiver.SendTelegramAndReceiveReply(ref tgm,0);
                 if (tgmResponse != null)
                 {

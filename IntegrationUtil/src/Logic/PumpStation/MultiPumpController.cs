@@ -237,14 +237,14 @@ namespace IntegrationUtil.Logic.PumpStation
 					if (data.StopPumpingStation)
 					{
 						data100_101[0] = 0x0001;
-						tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101, 0);
+						tgmSend = new RegisterProtocolTelegram(modbusId, CommUtil.WRITE_HOLDING_REGISTERS, (ushort)MpcModbusAddress.Control, 2, data100_101, 0);
 						RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //send stop command
 						CheckResponse(tgmResponse);
                     }
 					else
 					{
                         data100_101[0] = 0x0000;
-                        tgmSend = new RegisterProtocolTelegram(modbusId, (byte)16, 100, 2, data100_101, 0);
+                        tgmSend = new RegisterProtocolTelegram(modbusId, CommUtil.WRITE_HOLDING_REGISTERS, (ushort)MpcModbusAddress.Control, 2, data100_101, 0);
                         RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //send start/resume command
 						CheckResponse(tgmResponse);
 					}
@@ -258,7 +258,7 @@ namespace IntegrationUtil.Logic.PumpStation
 		public static void FetchStationData(IModbusTransceiver connection, byte modbusAddress, ref MpcData data)
 		{
 			//prepare TX telegram
-			RegisterProtocolTelegram tgmSend = new RegisterProtocolTelegram(modbusAddress, (byte)3, 204, 6);
+			RegisterProtocolTelegram tgmSend = new RegisterProtocolTelegram(modbusAddress, CommUtil.READ_HOLDING_REGISTERS, (ushort)MpcModbusAddress.FaultCode, 6);
 			RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //register reading
 			CheckResponse(tgmResponse);
 			// The fault, warning and pump registers are truncated to their low byte, which limits
@@ -273,7 +273,7 @@ namespace IntegrationUtil.Logic.PumpStation
 			data.PumpsFault = new BitArray(new byte[] { (byte)pumpAllocation[5] });
 			
 			//prepare TX telegram
-			tgmSend = new RegisterProtocolTelegram(modbusAddress, (byte)3, 301, 40);
+			tgmSend = new RegisterProtocolTelegram(modbusAddress, CommUtil.READ_HOLDING_REGISTERS, (ushort)MpcModbusAddress.VolumeFlow, 40);
 			tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries); //register reading
 			CheckResponse(tgmResponse);
 			// Flow, setpoint and pressure sit at offsets 0, 6 and 39 of the 40-register block that
@@ -294,7 +294,7 @@ namespace IntegrationUtil.Logic.PumpStation
 			if (connection == null)
 			{ return false; }
 			// This reads the same register as the first value that FetchStationData reads.
-			RegisterProtocolTelegram tgmSend = new RegisterProtocolTelegram(modbusUnitId, 3, 204, 1);
+			RegisterProtocolTelegram tgmSend = new RegisterProtocolTelegram(modbusUnitId, CommUtil.READ_HOLDING_REGISTERS, (ushort)MpcModbusAddress.FaultCode, 1);
 			RegisterProtocolTelegram tgmResponse = connection.SendTelegramAndReceiveReply(ref tgmSend, MaxRetries);
 			CheckResponse(tgmResponse);
 			// A value of 159 in register 204 means the GENIbus link behind the Modbus gateway is
