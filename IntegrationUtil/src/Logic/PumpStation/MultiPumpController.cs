@@ -23,7 +23,7 @@ namespace IntegrationUtil.Logic.PumpStation
 			int stationFaultCodes = mpcData.FaultCode;
 			int stationWarningCodes = mpcData.WarningCode;
 			bool isWarningAsFault = false;
-		    // In Toro mode, a warning stands in for the station fault only when no fault is
+		    // In Valnetra mode, a warning stands in for the station fault only when no fault is
 		    // present, so a real fault code is never overwritten by a warning.
 		    if (configurationMode == ConfigurationMode.Valnetra && stationFaultCodes == 0 && Cfg.Valnetra().IncludeWarningsAsFault)
 		    {
