@@ -203,8 +203,8 @@ namespace IntegrationUtil.Conf
 
         private double[] LoadCapacitiesInGpmFromCfg()
         {
-            int lastPompIdx = LastPumpIndex;
-            double[] capacities = new double[lastPompIdx+1];
+            int lastPumpIdx = LastPumpIndex;
+            double[] capacities = new double[lastPumpIdx+1];
             Cfg.StationCfg[] capDefs = { 
                 Cfg.StationCfg.Capacity0, Cfg.StationCfg.Capacity1, 
                 Cfg.StationCfg.Capacity2, Cfg.StationCfg.Capacity3,
@@ -212,7 +212,7 @@ namespace IntegrationUtil.Conf
                 Cfg.StationCfg.Capacity6
             };
 
-            for (int n = 0; n <= lastPompIdx; n++)
+            for (int n = 0; n <= lastPumpIdx; n++)
             {
                 // Slots below FirstPumpIndex are forced to 0 and never read from the
                 // configuration, so they add nothing to totals or pump counts.
@@ -222,8 +222,8 @@ namespace IntegrationUtil.Conf
                 }
                 else
                 {
-                     // A missing capacity key defaults to "0", meaning no pump in that slot.
-                     string val = mCfg.Get(Id, capDefs[n], "0" );
+                    // A missing capacity key defaults to "0", meaning no pump in that slot.
+                    string val = mCfg.Get(Id, capDefs[n], "0" );
                     capacities[n] = Double.Parse(val, NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
             }
