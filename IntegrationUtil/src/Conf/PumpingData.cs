@@ -36,11 +36,11 @@ namespace IntegrationUtil.Conf
                 PumpCapacitiesInGpm                 = mStation.CapacitiesInGpm;
                 // This reads the same last index that sized PumpCapacitiesInGpm, so both arrays
                 // line up index for index.
-                int pumpCnt                         = PumpingStation.GetLastPumpIndex(configurationMode);
+                int lastPumpIndex                   = PumpingStation.GetLastPumpIndex(configurationMode);
                 // The array is sized LastPumpIndex+1 so that a pump index can be used directly as
                 // the array index. Slots below FirstPumpIndex are never read by the recalculation
                 // loops.
-                StatusOfPumps                       = new PumpStatusType[pumpCnt + 1];
+                StatusOfPumps                       = new PumpStatusType[lastPumpIndex + 1];
 
                 for (int n = 0; n < StatusOfPumps.Length; n++)
                 {
