@@ -50,7 +50,7 @@ namespace IntegrationUtil.Logic
                     throw new NotSupportedException(String.Format("ApplicationMode {0} is not supported", applicationMode));
             }
 
-            // Web API events are forwarded over IPC only in ToroWebApi mode; other modes never
+            // Web API events are forwarded over IPC only in ValnetraWebApi mode; other modes never
             // subscribe.
             if (applicationMode == ApplicationMode.ValnetraWebApi)
             {
