@@ -156,7 +156,7 @@ namespace IntegrationUtil.Logic
                     StopBits stopBits = (StopBits)int.Parse(mConfig.Get(Cfg.ComPortCfg.StopBits, CfgDefaults.StopBits.ToString()));
 
                     IModbusTransceiver modbus;
-                    if (mConfig.IsPumpingStationDemoModeEnabled == true)
+                    if (mConfig.IsPumpingStationDemoModeEnabled)
                         modbus = new ModbusTransceiverMockup();
                     else
                         modbus = new ModbusRtuTelegramTransceiver();
@@ -201,7 +201,7 @@ namespace IntegrationUtil.Logic
             }
 
             IModbusTransceiver modbus;
-            if (mConfig.IsPumpingStationDemoModeEnabled == true)
+            if (mConfig.IsPumpingStationDemoModeEnabled)
                 modbus = new ModbusTransceiverMockup();
             else
                 modbus = new ModbusTcpTelegramTransceiver();
@@ -514,7 +514,7 @@ namespace IntegrationUtil.Logic
             {
                 try
                 {
-                    if (mConfig.IsPumpingStationDemoModeEnabled == true)
+                    if (mConfig.IsPumpingStationDemoModeEnabled)
                     {
                         if (IpcReceiver.GetInstance().TryReadSimulatedPumpingData(out SimulatedPumpingData simulatedPumpingData))
                         {
