@@ -142,7 +142,7 @@ namespace IntegrationUtil.Logic
                     foreach (var stationId in mConfig.GetStationIds())
                     {
                         string host = mConfig.Get(stationId, Cfg.StationCfg.ModbusTcpIpAddress, "localhost");
-                        int port = int.Parse(mConfig.Get(stationId, Cfg.StationCfg.ModbusTcpPortNo, "502"));
+                        int port = int.Parse(mConfig.Get(stationId, Cfg.StationCfg.ModbusTcpPortNo, CfgDefaults.ModbusTcpPortNo.ToString()));
                         var connection = ReuseOrCreateTcpConnection(host, port, modbusTimeOutInSeconds);
                         // Stations sharing a host and port share one transceiver, and Stop then
                         // closes that transceiver once per station entry.
