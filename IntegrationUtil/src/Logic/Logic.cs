@@ -80,28 +80,28 @@ namespace IntegrationUtil.Logic
                 // data exists.
                 if (IsInRainBirdDemoMode())
                 {
-                return true;
+                    return true;
                 }
 
-            // TCP connections take precedence over the serial connection when both could be
-            // present.
-            if (mModbusTcpConnections.Count > 0)
-            {
-                // All tcp connection must be valid and connected to ensure ready for use
-                foreach (var connection in mModbusTcpConnections.Values)
+                // TCP connections take precedence over the serial connection when both could be
+                // present.
+                if (mModbusTcpConnections.Count > 0)
                 {
-                    if (!connection.IsValid() || !connection.IsConnected())
+                    // All tcp connection must be valid and connected to ensure ready for use
+                    foreach (var connection in mModbusTcpConnections.Values)
                     {
-                        return false;
+                        if (!connection.IsValid() || !connection.IsConnected())
+                        {
+                            return false;
+                        }
                     }
+                    return true;
                 }
-                return true;
-            }
-            if (mModbusRtuConnection != null)
-            {
-                return mModbusRtuConnection.IsValid() && mModbusRtuConnection.IsConnected();
-            }
-            return false;
+                if (mModbusRtuConnection != null)
+                {
+                    return mModbusRtuConnection.IsValid() && mModbusRtuConnection.IsConnected();
+                }
+                return false;
             }
         }
 
