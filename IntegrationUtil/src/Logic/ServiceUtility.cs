@@ -37,15 +37,15 @@ namespace IntegrationUtil.Logic
             // service name exactly.
             using (ManagementObject mng = new ManagementObject(new ManagementPath(String.Format("Win32_Service.Name='{0}'", _serviceName))))
             {
-                var targetMethodName = automaticStartEnabled ? "Automatic" : "Manual";
+                var targetStartMode = automaticStartEnabled ? "Automatic" : "Manual";
 
                 // get the service start mode
                 var serviceStartMode = mng["StartMode"].ToString();
 
                 // Only changes the start mode when it differs, so repeated calls leave an already
                 // matching service untouched. The service reports "Auto" for "Automatic".
-                if (!targetMethodName.StartsWith(serviceStartMode, StringComparison.OrdinalIgnoreCase))
-                    mng.InvokeMethod("ChangeStartMode", new object[] { targetMethodName });
+                if (!targetStartMode.StartsWith(serviceStartMode, StringComparison.OrdinalIgnoreCase))
+                    mng.InvokeMethod("ChangeStartMode", new object[] { targetStartMode });
             }
         }
     }
