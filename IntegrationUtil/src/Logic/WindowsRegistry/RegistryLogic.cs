@@ -113,9 +113,9 @@ namespace IntegrationUtil.Logic.WindowsRegistry
             {
                 keyControl.SetValue("Pressure Setpoint", data.PressureSetpoint);
             }
-            if (!data.RainBirdSystemFaultCode.ToString().Equals(setSystemFaultCodeValue as string))
+            if (!data.RainBirdSystemFaultCode.Equals(setSystemFaultCodeValue as string))
             {
-                keyControl.SetValue("System Fault Code", data.RainBirdSystemFaultCode.ToString());
+                keyControl.SetValue("System Fault Code", data.RainBirdSystemFaultCode);
             }
 
             if (isUpdated)
