@@ -51,5 +51,5 @@ namespace IntegrationUtil.Logic.WindowsRegistry
         internal const string DemoPumpsPresent = @"PumpsPresent";
         internal const string DemoPumpsRunning = @"PumpsRunning";
         internal const string DemoPumpsFault = @"PumpsFault";
-	}
+    }
 }
