@@ -7,17 +7,17 @@ namespace VallaTro.Service
     {
         static void Main(string[] args)
         {
-            Logic l = new Logic(ApplicationMode.ValnetraWebApi);
+            Logic logic = new Logic(ApplicationMode.ValnetraWebApi);
             // Only a failing ReInit reaches the outer catch; Stop still runs in finally.
             try
             {
-                l.ReInit();
+                logic.ReInit();
                 while (true)
                 {
                     // A failing tick is printed and the loop keeps going.
                     try
                     {
-                        l.TenSecondEvent();
+                        logic.TenSecondEvent();
                     }
                     catch (Exception ex)
                     {
@@ -33,7 +33,7 @@ namespace VallaTro.Service
             }
             finally
             {
-                l.Stop();
+                logic.Stop();
             }
         }
     }
