@@ -74,10 +74,10 @@ namespace IntegrationUtil.Logic.WebAPI
             List<IrrigationProfile> profiles = new List<IrrigationProfile>();
             // Every station's profile shares the same entry list instance, so a change to one
             // shows in all of them.
-            foreach (var PumpStationId in Cfg.Valnetra().GetStationIds()) {
+            foreach (var stationId in Cfg.Valnetra().GetStationIds()) {
                 profiles.Add( new IrrigationProfile()
                 {
-                    PumpStationId = PumpStationId.AsText,
+                    PumpStationId = stationId.AsText,
                     ProfileEntries = profileEntries
                 });
             }
