@@ -169,10 +169,10 @@ namespace VallaTro.Service
             }
             catch (Exception ex)
             {
-                string errostr = ex.Message;
-                if (ex.InnerException != null && !errostr.Contains(ex.InnerException.Message))
-                    errostr = errostr + Environment.NewLine + ex.InnerException.Message;
-                this.WriteToEventLog("Periodic update failed. " + Environment.NewLine + errostr, EventLogEntryType.Warning);
+                string errorText = ex.Message;
+                if (ex.InnerException != null && !errorText.Contains(ex.InnerException.Message))
+                    errorText = errorText + Environment.NewLine + ex.InnerException.Message;
+                this.WriteToEventLog("Periodic update failed. " + Environment.NewLine + errorText, EventLogEntryType.Warning);
                 // Only on ten-second ticks; a failure in the hourly event alone leaves connections
                 // as they are.
                 if (m_tenSecondEventCounter <= 1)
