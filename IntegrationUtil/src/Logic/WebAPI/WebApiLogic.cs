@@ -195,7 +195,7 @@ namespace IntegrationUtil.Logic.WebAPI
             else
             {
                 pumpStation.Status = UnitStatus.STANDBY;
-                pumpStation.ExtendedStatus = $"No pumps running.";
+                pumpStation.ExtendedStatus = "No pumps running.";
             }
 
             pumpStation.AsBuiltCapacityInGpm = pumpingData.TotalCapacityInGpm;
