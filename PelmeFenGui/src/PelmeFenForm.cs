@@ -1693,14 +1693,14 @@ namespace PelmeFen.Gui
                 PumpingStation selectedPS = cbbPumpingStations.SelectedItem as PumpingStation;
                 if (selectedPS != null)
                 {
-                    bool isServiceRunning   = mServiceController.Status == ServiceControllerStatus.StartPending
-                                           || mServiceController.Status == ServiceControllerStatus.Running;
-                    bool isServiceWebCom    = cfg.IsModbusTcpEnabled()                            ;
+                    bool isServiceRunning     = mServiceController.Status == ServiceControllerStatus.StartPending
+                                             || mServiceController.Status == ServiceControllerStatus.Running;
+                    bool isModbusOverTcp      = cfg.IsModbusTcpEnabled();
                     // The selected station is released below, so only the others count.
-                    bool isServiceCtrlByBus = cfg.IsNoStationInManualShutdownByServiceTool(selectedPS.Id);
-                    bool restartService     = false                                               ;
+                    bool isNoOtherStationHeld = cfg.IsNoStationInManualShutdownByServiceTool(selectedPS.Id);
+                    bool restartService       = false;
 
-                    if ((!isServiceRunning) && (!isServiceWebCom) && isServiceCtrlByBus)
+                    if ((!isServiceRunning) && (!isModbusOverTcp) && isNoOtherStationHeld)
                     {
                         switch (MessageBox.Show(
                             this,
