@@ -1066,7 +1066,7 @@ namespace PelmeFen.Gui
             // exactly the stations whose sections were saved.
             cfg.Set(Cfg.GeneralCfg.PumpingStationId, idList);
 
-            bool useWebApiSimulator = rbWebApiSimulated.Checked || rbWebApiSimulated.Checked; 
+            bool useWebApiSimulator = rbWebApiSimulated.Checked;
             cfg.Set(Cfg.GeneralCfg.IsWebApiDemoModeEnabled, useWebApiSimulator.ToString());
             cfg.Set(Cfg.GeneralCfg.WebApiBaseUrl, tbWebApiBaseUrl.Text);
             cfg.Set(Cfg.GeneralCfg.WebApiAuthKeyEncrypted, SecureString.Encrypt(tbWebApiSecret.Text));
