@@ -1766,7 +1766,7 @@ namespace PelmeFen.Gui
             Cfg cfg = Cfg.Valnetra();
 
             string ipAddr = cfg.Get(id, Cfg.StationCfg.ModbusTcpIpAddress, "");
-            int ipPort = int.Parse(cfg.Get(id, Cfg.StationCfg.ModbusTcpPortNo, "502" ));
+            int ipPort = int.Parse(cfg.Get(id, Cfg.StationCfg.ModbusTcpPortNo, CfgDefaults.ModbusTcpPortNo.ToString()));
 
             ModbusTcpTelegramTransceiver transceiver = new ModbusTcpTelegramTransceiver();
             transceiver.TimeoutValueInMs = 1000;
