@@ -1198,7 +1198,7 @@ namespace PelmeFen.Gui
             int firstPumpIndex = PumpingStation.GetFirstPumpIndex(ConfigurationMode.Valnetra);
             int lastPumpIndex = PumpingStation.GetLastPumpIndex(ConfigurationMode.Valnetra);
 
-            // The array is sized to the last gridded pump index plus one. Slots below the first
+            // The array is sized to the last pump index plus one. Slots below the first
             // pump index stay zero, and then the first pumpCnt slots get the per-pump capacity.
             // Example: with first index 1, last index 6 and 3 pumps, the result is [0, c, c, c, 0,
             // 0, 0].
