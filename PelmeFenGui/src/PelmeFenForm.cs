@@ -1705,11 +1705,11 @@ namespace PelmeFen.Gui
                         switch (MessageBox.Show(
                             this,
                             "The Integration Service is currently stopped. " + Environment.NewLine
-                          +  "Should it be started?",
-                          "Start service?",
-                          MessageBoxButtons.YesNoCancel, 
-                          MessageBoxIcon.Question, 
-                          MessageBoxDefaultButton.Button1))
+                          + "Should it be started?",
+                            "Start service?",
+                            MessageBoxButtons.YesNoCancel, 
+                            MessageBoxIcon.Question, 
+                            MessageBoxDefaultButton.Button1))
                         {
                             case DialogResult.Cancel : return;
                             case DialogResult.Yes    : restartService = true; break;
