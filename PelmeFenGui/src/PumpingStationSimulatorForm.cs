@@ -204,7 +204,7 @@ namespace PelmeFen.Gui
             }
 
 
-            // The fourth button of each group is not read; ReadStatus returns NotInstalled
+            // The fourth button of each group is not read; ReadStatus returns OFF
             // whenever none of the first three is checked.
             data.PumpStatus1 = ReadStatus(rb11, rb12, rb13);
             data.PumpStatus2 = ReadStatus(rb21, rb22, rb23);
@@ -233,7 +233,7 @@ namespace PelmeFen.Gui
                 case PumpStatusType.ON:
                     on.Checked = true;
                     break;
-                // Common is shown with the Faulted button.
+                // FAULT is shown with the Faulted button.
                 case PumpStatusType.FAULT:
                     fault.Checked = true;
                     break;
@@ -241,7 +241,7 @@ namespace PelmeFen.Gui
                     standby.Checked = true;
                     break;
                 // Unknown and any unlisted status show as Not Installed. ReadStatus then returns
-                // NotInstalled, so Unknown does not survive an Apply.
+                // OFF, so Unknown does not survive an Apply.
                 case PumpStatusType.UNKNOWN:
                 default:
                     notInstalled.Checked = true;
