@@ -20,12 +20,12 @@ namespace IntegrationUtil.Logic.Utilities
             {
                 case PressureUnitType.psi:
                     if (from == PressureUnitType.bar)
-                        pressureValue *= 14.5069999694824219;
+                        pressureValue *= 14.507f;
                     break;
 
                 case PressureUnitType.bar:
                     if (from == PressureUnitType.psi)
-                        pressureValue /= 14.5069999694824219;
+                        pressureValue /= 14.507f;
                     break;
             }
 
