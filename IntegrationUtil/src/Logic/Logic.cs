@@ -425,8 +425,8 @@ namespace IntegrationUtil.Logic
                         break;
                     case ApplicationMode.ValnetraWebApi: // Toro Web-Appplication Mode
                         bool stopPumpingStationByStation;
-                        double pressureSetpoint;
-                        if (mWebApiLogic.TryReadStationControl(pumpingData.StationId, out stopPumpingStationByStation, out pressureSetpoint))
+                        double flowSetpointInGpm;
+                        if (mWebApiLogic.TryReadStationControl(pumpingData.StationId, out stopPumpingStationByStation, out flowSetpointInGpm))
                         {
                             // Re-reads the Toro configuration on every poll so service tool
                             // shutdowns take effect without ReInit.
