@@ -31,6 +31,6 @@ namespace IntegrationUtil.Comm
 
         RegisterProtocolTelegram SendTelegramAndReceiveReply(ref RegisterProtocolTelegram txTgm, int retryCount);
 
-        event RegisterProtocolTelegramTransceiver.ExcetionDelegate ExceptionOccured;
+        event RegisterProtocolTelegramTransceiver.ExceptionDelegate ExceptionOccured;
     }
 }

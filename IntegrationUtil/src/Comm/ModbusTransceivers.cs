@@ -464,7 +464,7 @@ namespace IntegrationUtil.Comm
             return new RegisterProtocolTelegram(txTgm.GetUnitId(), GetProtocolType(), txTgm.GetStartRegister(), txTgm.GetNumberOfRegisters(), _data, 0);
         }
 
-        public event RegisterProtocolTelegramTransceiver.ExcetionDelegate ExceptionOccured;
+        public event RegisterProtocolTelegramTransceiver.ExceptionDelegate ExceptionOccured;
 
         public string ConnectionId { get; set; }
         public int TimeoutValueInMs { get; set; }

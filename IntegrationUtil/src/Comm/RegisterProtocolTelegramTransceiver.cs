@@ -13,7 +13,7 @@ namespace IntegrationUtil.Comm
 
         protected delegate void EventHandler();
 
-        public delegate void ExcetionDelegate(Exception ex);
+        public delegate void ExceptionDelegate(Exception ex);
         #endregion
 
         #region Constants
@@ -227,7 +227,7 @@ namespace IntegrationUtil.Comm
 
         protected event EventHandler IncomingTelegramEvent;
 
-        public event ExcetionDelegate ExceptionOccured;
+        public event ExceptionDelegate ExceptionOccured;
         #endregion
 
         #region Properties
