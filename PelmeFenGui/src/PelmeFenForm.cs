@@ -1125,7 +1125,7 @@ namespace PelmeFen.Gui
                 tbName.Text = ps.Name;
                 tbPumpStationID.Text = ps.Id.AsText;
 
-                numModbusUnitId.Value = decimal.Parse(ps.ModbusUnitId.ToString());
+                numModbusUnitId.Value = ps.ModbusUnitId;
 
                 txtModbusTcpIpAddr.Value = ps.ModbusTcpIpAddr;
                 numPortNumber.Value = ps.ModbusTcpPortNo;
@@ -1147,7 +1147,7 @@ namespace PelmeFen.Gui
                         ++numberOfPumps;
                     }
                 }
-                numNumberOfPumps.Value = decimal.Parse(numberOfPumps.ToString());
+                numNumberOfPumps.Value = numberOfPumps;
 
                 // The per-pump capacity is the total divided by the counted pumps. Example: a
                 // total of 300 gpm over 3 pumps shows 100 gpm, which is converted to the selected
