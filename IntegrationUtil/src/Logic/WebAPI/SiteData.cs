@@ -42,15 +42,13 @@ namespace IntegrationUtil.Logic.WebAPI
         public string AsJson() { return JsonConvert.SerializeObject(this); }
 
         /// <summary>
-        /// Writes to a file named by SiteId, e.g. "SiteData_12.json"; every exception, including
-        /// the one thrown here, is swallowed.
+        /// Writes to a file named by SiteId, e.g. "SiteData_12.json"; every exception is swallowed.
         /// </summary>
         public void SaveToFile() {
             try {
                 File.WriteAllText(
                         string.Format("{0}\\SiteData_{1}.json", TextFileCfg.DefaultValnetraSettingsPath, SiteId),
                         AsJson());
-                throw new UnauthorizedAccessException();
             }
             catch { }
         }
